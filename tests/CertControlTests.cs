@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Security.Cryptography.Pkcs;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Windows.Forms;
+using CertControl;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// CertsHelper over the stand-ins, on a fresh current-user "My" store (Mono keeps it under XDG_CONFIG_HOME, pointed
+    /// at a temp folder) holding one self-made certificate with a private key. Message boxes are closed by a timer.
+    /// </summary>
+    public class CertControlTests
+    {
+        static readonly string[] Clsids = { @"CLSID\{33FE9A3A-55F6-4B55-A473-D19A59C89E28}", @"CLSID\{03ACC284-B757-4B8F-9951-86E600D2CD06}" };
+        static readonly X509Certificate2 Cert;
+        static readonly string Unregistered;
+        static int boxes;
+
+        static CertControlTests()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "CertControlTests-" + Guid.NewGuid().ToString("N"))).FullName);
+            Cert = MakeCert("Test Signer");
+            // Mono's registry keeps handing out a key opened once with a trailing "\" after it is deleted, so the
+            // unregistered calls run here, before any test registers: with only the first CLSID key.
+            foreach (string k in Clsids)
+                Registry.ClassesRoot.DeleteSubKeyTree(k, false);
+            Registry.ClassesRoot.CreateSubKey(Clsids[0]).Close();
+            string o = null, err = null;
+            Unregistered = string.Join(",", Quiet(CertsHelper.InitAx), Quiet(() => CertsHelper.sign("x", "Test Signer", out o)), "[" + o + "]",
+                Quiet(() => CertsHelper.ReadCnFromFile("", "", out o, out err)), Quiet(() => CertsHelper.ReadContentFromFile(out o, out err)), err, boxes);
+        }
+
+        [Fact]
+        public void InitAx_NeedsBothClsidKeys_ElseShowsBoxAndCallsFail()
+        {
+            Assert.Equal("False,False,[],False,False,dll Register Failed,4", Unregistered);
+            Register();
+        }
+
+        [Fact]
+        public void Sign_ByNameOrSelected_VerifiesAgainstText_UnknownNameFails()
+        {
+            Register();
+            foreach (string cn in new[] { "Test Signer", "" })
+            {
+                Assert.True(CertsHelper.sign("pay 100", cn, out string signed));
+                var cms = new SignedCms();
+                cms.Decode(Convert.FromBase64String(signed));
+                cms.CheckSignature(true);
+                Assert.Equal("pay 100", Encoding.UTF8.GetString(cms.ContentInfo.Content));
+                Assert.Equal(Cert.Thumbprint, cms.SignerInfos[0].Certificate.Thumbprint);
+            }
+            Assert.False(CertsHelper.sign("pay 100", "Nobody", out string error));
+            Assert.Contains("Nobody", error);
+        }
+
+        [Fact]
+        public void ReadCnFromFile_GivesSelectedCertificateName()
+        {
+            Register();
+            Assert.True(CertsHelper.ReadCnFromFile("ignored.pfx", "pwd", out string cn, out string err));
+            Assert.Equal("Test Signer", cn);
+        }
+
+        [Fact]
+        public void ReadContentFromFile_GivesSerialAndSubject_EmptyStoreFails()
+        {
+            Register();
+            Assert.True(CertsHelper.ReadContentFromFile(out string content, out string err));
+            Assert.Equal(Cert.SerialNumber + ",CN=Test Signer", content);
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            store.Remove(Cert);
+            try
+            {
+                Assert.False(CertsHelper.ReadContentFromFile(out content, out err));
+                Assert.NotEmpty(err);
+            }
+            finally { store.Add(Cert); store.Close(); }
+        }
+
+        static void Register()
+        {
+            foreach (string k in Clsids)
+                Registry.ClassesRoot.CreateSubKey(k).Close();
+            Assert.True(CertsHelper.InitAx());
+        }
+
+        static bool Quiet(Func<bool> call)
+        {
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList()) { f.Close(); boxes++; } };
+            timer.Start();
+            try { return call(); } finally { timer.Dispose(); }
+        }
+
+        /// <summary>Self-signed certificate made with Mono.Security, added to the store; its key is saved first in the container Mono's store looks up (named after the certificate's hash).</summary>
+        static X509Certificate2 MakeCert(string cn)
+        {
+            var rsa = new RSACryptoServiceProvider(2048);
+            Assembly ms = Assembly.Load("Mono.Security, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756");
+            Type bt = ms.GetType("Mono.Security.X509.X509CertificateBuilder");
+            object builder = Activator.CreateInstance(bt, (byte)3);
+            object[] props = { "SerialNumber", Guid.NewGuid().ToByteArray(), "IssuerName", "CN=" + cn, "SubjectName", "CN=" + cn, "NotBefore", DateTime.UtcNow.AddDays(-1), "NotAfter", DateTime.UtcNow.AddYears(1), "SubjectPublicKey", rsa, "Hash", "SHA256" };
+            for (int i = 0; i < props.Length; i += 2)
+                bt.GetProperty((string)props[i]).SetValue(builder, props[i + 1]);
+            byte[] raw = (byte[])bt.GetMethod("Sign", new[] { typeof(AsymmetricAlgorithm) }).Invoke(builder, new object[] { rsa });
+            object mx = Activator.CreateInstance(ms.GetType("Mono.Security.X509.X509Certificate"), raw);
+            var key = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = BitConverter.ToString((byte[])mx.GetType().GetProperty("Hash").GetValue(mx)).Replace("-", "") });
+            key.ImportParameters(rsa.ExportParameters(true));
+            key.PersistKeyInCsp = true;
+            var cert = new X509Certificate2(raw);
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            store.Add(cert);
+            store.Close();
+            return cert;
+        }
+    }
+}
