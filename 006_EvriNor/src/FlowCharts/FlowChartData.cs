@@ -19,7 +19,7 @@ namespace EvriNor.FlowCharts
     XmlInclude(typeof(QuestLink)), XmlInclude(typeof(DialogueLink)),
     XmlInclude(typeof(TalkNode)), XmlInclude(typeof(PlayerResponseNode)),
     XmlInclude(typeof(EvriNor.FlowCharts.Conversations.ChatterNode)), XmlInclude(typeof(DialogueNode)), 
-    XmlInclude(typeof(ObjectiveNode)), XmlInclude(typeof(EndStateNode)) ]
+    XmlInclude(typeof(ObjectiveNode)), XmlInclude(typeof(EndStateNode)), XmlInclude(typeof(ConditionalNode)) ]
     public class FlowChartData : ICloneable
     {
         public const int MAX_BOOKMARKS = 12;

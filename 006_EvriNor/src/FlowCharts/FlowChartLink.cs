@@ -7,6 +7,7 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
+using VisualHint.SmartPropertyGrid;
 
 namespace EvriNor.FlowCharts
 {

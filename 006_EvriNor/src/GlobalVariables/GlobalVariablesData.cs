@@ -40,8 +40,8 @@ namespace EvriNor.GlobalVariables
         public virtual object Clone()
         {
             GlobalVariablesData data = this.MemberwiseClone() as GlobalVariablesData;
-            data.Folders.Clear();
-            data.GlobalVariables.Clear();
+            data.Folders = new List<Folder>();
+            data.GlobalVariables = new List<GlobalVariable>();
 
             Folders.ForEach(s =>
             {

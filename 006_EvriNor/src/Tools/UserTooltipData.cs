@@ -132,7 +132,7 @@ namespace EvriNor.Tools
         public virtual object Clone()
         {
             UserTooltipData data = this.MemberwiseClone() as UserTooltipData;
-            data.UserTooltips.Clear();
+            data.UserTooltips = new List<UserTooltip>();
 
             UserTooltips.ForEach(s =>
             {

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using System.IO;
+using VisualHint.SmartPropertyGrid;
 
 namespace EvriNor.FlowCharts.Conversations
 {

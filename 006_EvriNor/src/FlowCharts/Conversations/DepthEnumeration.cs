@@ -147,7 +147,7 @@ namespace EvriNor.FlowCharts.Conversations
                     // 7). The children's own links are not followed in this branch.
                     foreach(int id in bankNode.ChildNodeIDs)
                     {
-                        if(m_depthList.Find(s=> s.Node == node) == null)
+                        if(m_depthList.Find(s=> s.Node == table[id]) == null)
                         {
                             DepthNode newNode = new DepthNode(lastParent, table[id]);
                             m_depthList.Add(newNode);
@@ -211,8 +211,8 @@ namespace EvriNor.FlowCharts.Conversations
         }
 
         /// <summary>
-        /// The first call after Reset moves from -1 to 0 and returns true without checking the
-        /// count. Each later call advances one step and returns false once the index passes the
+        /// The first call after Reset moves from -1 to 0 and returns true when the list has an
+        /// entry. Each later call advances one step and returns false once the index passes the
         /// last entry.
         /// </summary>
         public bool MoveNext()
@@ -220,7 +220,7 @@ namespace EvriNor.FlowCharts.Conversations
             if(m_index == -1)
             {
                 m_index++;
-                return true;
+                return m_depthList.Count > 0;
             }
         
             m_index++;

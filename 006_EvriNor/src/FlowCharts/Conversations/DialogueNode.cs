@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Serialization;
+using VisualHint.SmartPropertyGrid;
 
 namespace EvriNor.FlowCharts.Conversations
 {

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using EvriNor.FlowCharts;
+using VisualHint.SmartPropertyGrid;
 
 namespace EvriNor.FlowCharts.Quests
 {

@@ -8,6 +8,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Xml.Serialization;
 using EvriNor.FlowCharts;
+using VisualHint.SmartPropertyGrid;
 
 namespace EvriNor.FlowCharts.Quests
 {

@@ -5,6 +5,7 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
+using VisualHint.SmartPropertyGrid;
 
 namespace EvriNor.FlowCharts.Quests
 {

@@ -5,6 +5,7 @@
 using System;
 using EvriNor.FlowCharts;
 using System.ComponentModel;
+using VisualHint.SmartPropertyGrid;
 
 namespace EvriNor.FlowCharts.Quests
 {

@@ -1,0 +1,6 @@
+namespace EvriNor.FlowCharts.Conversations
+{
+    public class DialogueLink : FlowChartLink
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace EvriNor.FlowCharts.Quests
+{
+    public enum QuestEventType { Location, Interact, GlobalVariable }
+}
