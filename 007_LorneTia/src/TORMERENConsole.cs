@@ -434,11 +434,10 @@ namespace LorneTia
                 {
                     // firstIndex is the number of oldest lines to drop so that
                     // LowerMaxLinesThreshold remain; for example, 1001 lines with a threshold of
-                    // 900 gives 101. The summed text length of those lines, plus one when nonzero,
-                    // is cut from the front of the box, clamped to the box's length.
+                    // 900 gives 101. The summed text length of those lines is cut from the front of
+                    // the box, clamped to the box's length.
                     int firstIndex = Math.Max(0, m_lineData.Count - LowerMaxLinesThreshold);
                     int lengthCount = m_lineData.Take(firstIndex).Aggregate(0, (s, t) => s + t.GetLine().Length);
-                    lengthCount += lengthCount > 0 ? 1 : 0;
 
                     string localRTBText = rtbOutput.Text;
                     rtbOutput.Text = localRTBText.Substring(Math.Max(0, Math.Min(localRTBText.Length, lengthCount)));
