@@ -215,7 +215,6 @@ namespace Examples
         {
             int fired = 0;
             var timed = new TimedEvent((s, e) => fired++, EventArgs.Empty, 200);
-            var start = DateTime.Now;
             while (fired == 0)
             {
                 if (!timed.Locked && (DateTime.Now - timed.LastTimeCalled).TotalMilliseconds >= timed.WaitTime)
