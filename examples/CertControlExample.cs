@@ -17,7 +17,7 @@ namespace Examples
     /// temp folder): first without the CLSID registry keys, then with them (written to Mono's registry) and a
     /// self-made certificate. Message boxes are closed by a timer.
     /// </summary>
-    static class CertControlExample
+    public static class CertControlExample
     {
         static readonly string[] Clsids = { @"CLSID\{33FE9A3A-55F6-4B55-A473-D19A59C89E28}", @"CLSID\{03ACC284-B757-4B8F-9951-86E600D2CD06}" };
         static int boxes;
@@ -70,7 +70,7 @@ namespace Examples
         /// to the store. Mono's store keeps only the certificate and finds its private key in the key container named
         /// after the certificate's hash, so the key is saved there first.
         /// </summary>
-        internal static X509Certificate2 AddSelfMadeCert(string cn)
+        public static X509Certificate2 AddSelfMadeCert(string cn)
         {
             var rsa = new RSACryptoServiceProvider(2048);
             Assembly ms = Assembly.Load("Mono.Security, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756");

@@ -15,7 +15,7 @@ namespace Examples
 {
     /// <summary>Builds, saves and walks a conversation and a quest chart, then runs the global
     /// variable, tooltip, enum display and alert models on data made here.</summary>
-    static class EvriNorExample
+    public static class EvriNorExample
     {
         public enum Mood
         {
@@ -75,18 +75,8 @@ namespace Examples
 
             // 2. Walks.
             var table = new SortedDictionary<int, FlowChartNode>(loaded.Nodes.ToDictionary(n => n.NodeID));
-            var depth = new DepthEnumeration(table);
-            var depthOrder = new List<string>();
-            while (depth.MoveNext())
-            {
-                var d = (DepthNode)depth.Current;
-                depthOrder.Add(d.Node.NodeID + (d.ParentNode == null ? "" : "<" + d.ParentNode.Node.NodeID));
-            }
-            Console.WriteLine("Depth order (node<parent): {0}", string.Join(" ", depthOrder));
-            IEnumerator breadth = new BreadthEnumeration(table);
-            var levelOrder = new List<int>();
-            while (breadth.MoveNext()) levelOrder.Add(((FlowChartNode)breadth.Current).NodeID);
-            Console.WriteLine("Level order: {0}", string.Join(" ", levelOrder));
+            Console.WriteLine("Depth order (node<parent): {0}", string.Join(" ", DepthOrder(table)));
+            Console.WriteLine("Level order: {0}", string.Join(" ", LevelOrder(table)));
             foreach (NodeRun run in loaded.GenerateNodeRuns())
                 Console.WriteLine("Run from reset node {0}{1}: {2}", run.ResetNode.NodeID, run.IsStartNode ? " (start)" : "",
                     string.Join(" ", run.Nodes.Select(n => n.NodeID)));
@@ -179,6 +169,27 @@ namespace Examples
             var alertClone = (Alert)alert.Clone();
             alertClone.Notes = "Fixed";
             Console.WriteLine("Alert: {0} | clone: {1}", alert.DisplayString, alertClone.DisplayString);
+        }
+
+        /// <summary>Walks the chart depth first; each entry is "node" or "node&lt;parent".</summary>
+        public static List<string> DepthOrder(SortedDictionary<int, FlowChartNode> table)
+        {
+            var depth = new DepthEnumeration(table);
+            var order = new List<string>();
+            while (depth.MoveNext())
+            {
+                var d = (DepthNode)depth.Current;
+                order.Add(d.Node.NodeID + (d.ParentNode == null ? "" : "<" + d.ParentNode.Node.NodeID));
+            }
+            return order;
+        }
+
+        public static List<int> LevelOrder(SortedDictionary<int, FlowChartNode> table)
+        {
+            IEnumerator breadth = new BreadthEnumeration(table);
+            var order = new List<int>();
+            while (breadth.MoveNext()) order.Add(((FlowChartNode)breadth.Current).NodeID);
+            return order;
         }
     }
 }

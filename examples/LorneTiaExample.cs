@@ -17,7 +17,7 @@ namespace Examples
     /// Runs LorneTia's jobs: undo/redo, the message box (answered by code), the console, the settings
     /// page with grid lookups and layout states, the small utilities and the plug-in types.
     /// </summary>
-    static class LorneTiaExample
+    public static class LorneTiaExample
     {
         /// <summary>Adds its amount to a shared total; the type decides how the manager records it.</summary>
         public class AddTransaction : ITransaction

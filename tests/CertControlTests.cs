@@ -27,7 +27,7 @@ namespace Tests
         static CertControlTests()
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "CertControlTests-" + Guid.NewGuid().ToString("N"))).FullName);
-            Cert = MakeCert("Test Signer");
+            Cert = Examples.CertControlExample.AddSelfMadeCert("Test Signer");
             // Mono's registry keeps handing out a key opened once with a trailing "\" after it is deleted, so the
             // unregistered calls run here, before any test registers: with only the first CLSID key.
             foreach (string k in Clsids)
@@ -100,29 +100,6 @@ namespace Tests
             timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList()) { f.Close(); boxes++; } };
             timer.Start();
             try { return call(); } finally { timer.Dispose(); }
-        }
-
-        /// <summary>Self-signed certificate made with Mono.Security, added to the store; its key is saved first in the container Mono's store looks up (named after the certificate's hash).</summary>
-        static X509Certificate2 MakeCert(string cn)
-        {
-            var rsa = new RSACryptoServiceProvider(2048);
-            Assembly ms = Assembly.Load("Mono.Security, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756");
-            Type bt = ms.GetType("Mono.Security.X509.X509CertificateBuilder");
-            object builder = Activator.CreateInstance(bt, (byte)3);
-            object[] props = { "SerialNumber", Guid.NewGuid().ToByteArray(), "IssuerName", "CN=" + cn, "SubjectName", "CN=" + cn, "NotBefore", DateTime.UtcNow.AddDays(-1), "NotAfter", DateTime.UtcNow.AddYears(1), "SubjectPublicKey", rsa, "Hash", "SHA256" };
-            for (int i = 0; i < props.Length; i += 2)
-                bt.GetProperty((string)props[i]).SetValue(builder, props[i + 1]);
-            byte[] raw = (byte[])bt.GetMethod("Sign", new[] { typeof(AsymmetricAlgorithm) }).Invoke(builder, new object[] { rsa });
-            object mx = Activator.CreateInstance(ms.GetType("Mono.Security.X509.X509Certificate"), raw);
-            var key = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = BitConverter.ToString((byte[])mx.GetType().GetProperty("Hash").GetValue(mx)).Replace("-", "") });
-            key.ImportParameters(rsa.ExportParameters(true));
-            key.PersistKeyInCsp = true;
-            var cert = new X509Certificate2(raw);
-            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-            store.Open(OpenFlags.ReadWrite);
-            store.Add(cert);
-            store.Close();
-            return cert;
         }
     }
 }

@@ -77,19 +77,8 @@ namespace Tests
             var table = new SortedDictionary<int, FlowChartNode>(data.Nodes.ToDictionary(n => n.NodeID));
 
             // The bank is reached from 1 and from 2; its children are listed once.
-            var depth = new DepthEnumeration(table);
-            var order = new List<string>();
-            while (depth.MoveNext())
-            {
-                var d = (DepthNode)depth.Current;
-                order.Add(d.Node.NodeID + (d.ParentNode == null ? "" : "<" + d.ParentNode.Node.NodeID));
-            }
-            Assert.Equal("0 1<0 4<1 5<4 6<4 2<0", string.Join(" ", order));
-
-            var levels = new BreadthEnumeration(table);
-            var levelOrder = new List<int>();
-            while (levels.MoveNext()) levelOrder.Add(((FlowChartNode)levels.Current).NodeID);
-            Assert.Equal(new[] { 0, 1, 2, 3, 6 }, levelOrder);
+            Assert.Equal("0 1<0 4<1 5<4 6<4 2<0", string.Join(" ", Examples.EvriNorExample.DepthOrder(table)));
+            Assert.Equal(new[] { 0, 1, 2, 3, 6 }, Examples.EvriNorExample.LevelOrder(table));
 
             Assert.Equal(new[] { "0*:1 4 5", "4:6", "0*:2" }, data.GenerateNodeRuns().Select(r =>
                 r.ResetNode.NodeID + (r.IsStartNode ? "*" : "") + ":" + string.Join(" ", r.Nodes.Select(n => n.NodeID))));

@@ -1,0 +1,143 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using LorneTia;
+using LorneTia.UI;
+using VisualHint.SmartPropertyGrid;
+using Xunit;
+using Ex = Examples.LorneTiaExample;
+
+namespace Tests
+{
+    /// <summary>LorneTia's undo/redo, message box, console, settings and utilities, on screens opened under Xvfb.</summary>
+    public class LorneTiaTests
+    {
+        [Fact]
+        public void Transactions_UndoRedoMoveBetweenStacksAndRaiseEvents()
+        {
+            var manager = new TransactionManager();
+            int messages = 0, executed = 0;
+            manager.OnMessage += (s, e) => messages++;
+            manager.TransactionExecuted += (t, undo) => executed++;
+            Ex.AddTransaction.Total = 0;
+            manager.ExecuteTransaction(new Ex.AddTransaction(2));
+            manager.ExecuteTransaction(new Ex.AddTransaction(3));
+            manager.Undo(1);
+            Assert.Equal(new[] { 2, 1, 1 }, new[] { Ex.AddTransaction.Total, manager.UndoCount, manager.RedoCount });
+            manager.Redo(1);
+            Assert.Equal(new[] { 5, 2, 0 }, new[] { Ex.AddTransaction.Total, manager.UndoCount, manager.RedoCount });
+            Assert.Equal("Add 3", manager.GetTopUndoCommandText());
+            Assert.False(manager.IsClean);
+            Assert.True(messages >= 2);
+            Assert.Equal(4, executed);
+        }
+
+        [Theory]
+        [InlineData(TransactionType.Standard, false, 2)]
+        [InlineData(TransactionType.NoDirty, true, 2)]
+        [InlineData(TransactionType.Cleans, true, 1)]
+        [InlineData(TransactionType.CleansUndoImpossible, true, 0)]
+        [InlineData(TransactionType.UndoImpossible, false, 0)]
+        [InlineData(TransactionType.NoUndoDirties, false, 1)]
+        [InlineData(TransactionType.NoUndo, true, 1)]
+        public void TransactionType_DecidesDirtyStateAndUndoStack(TransactionType type, bool clean, int undoCount)
+        {
+            var manager = new TransactionManager();
+            manager.ExecuteTransaction(new Ex.AddTransaction(1));
+            manager.CleanDirtyState();
+            manager.ExecuteTransaction(new Ex.AddTransaction(1, type));
+            Assert.Equal(clean, manager.IsClean);
+            Assert.Equal(undoCount, manager.UndoCount);
+        }
+
+        [Fact]
+        public void MessageBox_ReturnsPressedButton_ClosedGivesSetFallback_SuppressedGivesFixedAnswer()
+        {
+            Ex.PressWhenShown("btnYesToAll");
+            Assert.Equal(DialogResultYesToAll.YesToAll, TORMERENMessageBox.Show("Replace all?", "T", MessageBoxYesToAllButtons.YesToAllNoToAll, TORMERENMessageBoxIcon.Sync));
+            Ex.PressWhenShown("btnNo");
+            Assert.Equal(DialogResult.No, TORMERENMessageBox.Show("Overwrite?", "T", MessageBoxButtons.YesNo, TORMERENMessageBoxIcon.Warning));
+
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) => { foreach (var f in Application.OpenForms.OfType<TORMERENMessageBox>().ToList()) { timer.Dispose(); f.Close(); } };
+            timer.Start();
+            Assert.Equal(DialogResult.No, TORMERENMessageBox.Show("Closed", "T", MessageBoxButtons.YesNo, TORMERENMessageBoxIcon.Question));
+
+            CommonUtils.SuppressPopups = true;
+            try
+            {
+                Assert.Equal(DialogResult.Yes, TORMERENMessageBox.Show("Quiet", "T", MessageBoxButtons.YesNo, TORMERENMessageBoxIcon.Question));
+                Assert.Equal(DialogResult.Ignore, TORMERENMessageBox.Show("Quiet", "T", MessageBoxButtons.AbortRetryIgnore, TORMERENMessageBoxIcon.Error));
+            }
+            finally { CommonUtils.SuppressPopups = false; }
+        }
+
+        [Fact]
+        public void Console_TrimsToThresholdAboveMaxLines_ColoursLines_RaisesInput()
+        {
+            using (var console = new TORMERENConsole())
+            {
+                string typed = null;
+                console.OnConsoleInput += (s, e) => typed = e.Input;
+                console.Show();
+                console.WriteLine(TORMERENConsole.LineType.Error, (object)null, "bad");
+                Ex.WaitFor(() => console.ConsoleText.Contains("bad"));
+                console.ConsoleTextBox.Select(0, 1);
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), console.ConsoleTextBox.SelectionColor.ToArgb());
+
+                console.Clear();
+                console.MaxLines = 3;
+                console.LowerMaxLinesThreshold = 2;
+                for (int i = 1; i <= 3; i++)
+                    console.WriteLine("line " + i);
+                Ex.WaitFor(() => console.ConsoleText.Contains("line 3"));
+                Assert.StartsWith("line 1", console.ConsoleText);
+                console.WriteLine("line 4");
+                Ex.WaitFor(() => console.ConsoleText.Contains("line 4"));
+                Assert.Equal("line 3" + Environment.NewLine + "line 4" + Environment.NewLine, console.ConsoleText);
+
+                Ex.TypeInput(console, "help");
+                Assert.Equal("help", typed);
+            }
+        }
+
+        [Fact]
+        public void SettingsPage_GridEditWritesObject_FileRoundTripKeepsInstance()
+        {
+            var settings = new Ex.ExampleSettings();
+            settings.RestoreDefaults();
+            using (var page = new TORMERENSettingsPage())
+            {
+                page.AddSettings(settings);
+                page.Show();
+                var grid = page.Controls.OfType<VisualHint.SmartPropertyGrid.PropertyGrid>().First();
+                Assert.DoesNotContain(grid.GetAllProperties().Cast<Property>(), p => p.DisplayName == "Hidden");
+                grid.GetPropertyEnumeratorByDisplayName("Line Count").Property.Value.SetValue(25);
+                Assert.Equal(25, settings.LineCount);
+            }
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "settings.ini");
+            settings.SaveToIniFile(file);
+            settings.RestoreDefaults();
+            settings.ReadFromIniFile(file);
+            Assert.Equal(25, settings.LineCount);
+            File.WriteAllText(file, "not xml");
+            settings.ReadFromIniFile(file);
+            Assert.Equal(25, settings.LineCount);
+        }
+
+        [Fact]
+        public void Utilities_RejectBadValues()
+        {
+            var code = new FourCC("RIFF");
+            Assert.Equal(0x46464952, code.IntValue);
+            code.CharValue = new[] { 'a', 'b' };
+            Assert.Equal("RIFF", code.ToString());
+            Assert.True("report.xlsx".Like("*.XLSX"));
+            Assert.False("ab.txt".Like("?.txt"));
+            var converter = System.ComponentModel.TypeDescriptor.GetConverter(typeof(ExpandableHDRColorAlpha));
+            Assert.Equal("[1,0.5,0,1,4]", converter.ConvertToString(converter.ConvertFromString("[1, 0.5, 0, 1, 4]")));
+            Assert.Equal(0f, ((ExpandableHDRColorAlpha)converter.ConvertFromString("[-1,x]")).Alpha);
+        }
+    }
+}
