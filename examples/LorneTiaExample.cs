@@ -107,10 +107,10 @@ namespace Examples
             Console.WriteLine("every icon shown");
         }
 
-        /// <summary>Pumps the message loop until the condition holds or two seconds pass.</summary>
-        public static void WaitFor(Func<bool> condition)
+        /// <summary>Pumps the message loop until the condition holds or the seconds pass.</summary>
+        public static void WaitFor(Func<bool> condition, int seconds = 2)
         {
-            for (int i = 0; i < 40 && !condition(); i++)
+            for (int i = 0; i < seconds * 20 && !condition(); i++)
             {
                 Application.DoEvents();
                 Thread.Sleep(50);

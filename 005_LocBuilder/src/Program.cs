@@ -14,8 +14,8 @@ namespace LocBuilder
 		public static string ConfigFile { get { return Path.Combine(CONFIG_PATH, "LocBuilder.ini"); } }
 		private static string ExportCacheFile { get { return Path.Combine(CONFIG_PATH, "exportcache.xml"); } }
 
-		public static LocBuilderSettings LocBuilderSettings { get; private set; }
-		public static ExportCacheData ExportCache { get; private set; }
+		public static LocBuilderSettings LocBuilderSettings { get; internal set; }
+		public static ExportCacheData ExportCache { get; internal set; }
 
 		[STAThread]
 		static void Main()
