@@ -137,19 +137,21 @@ namespace Tests
             Workbook(source, "broken", new[] { Header, new[] { null, "no id" } });
 
             var form = new MainForm();
+            Control outputWindow = form.Controls.Find("krtbOutputWindow", true)[0];
             form.Show();
-            Examples.LorneTiaExample.WaitFor(() => form.Controls.Find("krtbOutputWindow", true)[0].Text.Contains("Failed."), 20);
-            string output = form.Controls.Find("krtbOutputWindow", true)[0].Text;
+            Examples.LorneTiaExample.WaitFor(() => outputWindow.Text.Contains("Failed."), 20);
+            string output = outputWindow.Text;
             Assert.StartsWith("Loc Builder 1.0.0\nBegin processing...", output);
             Assert.Contains("Building menu.xlsx...Complete.", output);
             Assert.Contains("Building broken.xlsx...Failed.\nSheet 'Sheet1' row 2: text has no string ID.", output);
             Assert.Equal(2, Program.ExportCache.ExportEntries.Count);
 
-            File.Delete(Path.Combine(dir, "root", "Strings", "menu.strings"));
+            string menuStrings = Path.Combine(dir, "root", "Strings", "menu.strings");
+            File.Delete(menuStrings);
             Click(form, "Clear Output Window");
             Click(form, "Rebuild All");
-            Examples.LorneTiaExample.WaitFor(() => File.Exists(Path.Combine(dir, "root", "Strings", "menu.strings")), 20);
-            Assert.True(File.Exists(Path.Combine(dir, "root", "Strings", "menu.strings")), form.Controls.Find("krtbOutputWindow", true)[0].Text);
+            Examples.LorneTiaExample.WaitFor(() => File.Exists(menuStrings), 20);
+            Assert.True(File.Exists(menuStrings), outputWindow.Text);
 
             ((KryptonContextMenuItem)typeof(MainForm).GetField("kryptonContextMenuItem8", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).PerformClick();
             Assert.Equal(PaletteModeManager.Office2010Black, form.KryptonManager.GlobalPaletteMode);
