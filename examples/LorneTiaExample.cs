@@ -80,13 +80,19 @@ namespace Examples
         /// <summary>Clicks the named button of the message box once it is shown.</summary>
         public static void PressWhenShown(string buttonName)
         {
+            WhenShown<TORMERENMessageBox>(box => ((Button)box.Controls.Find(buttonName, true)[0]).PerformClick());
+        }
+
+        /// <summary>Runs the action on the first visible form of the type once one is shown, e.g. a modal dialog.</summary>
+        public static void WhenShown<T>(Action<T> action) where T : Form
+        {
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                var box = Application.OpenForms.OfType<TORMERENMessageBox>().FirstOrDefault(f => f.Visible);
-                if (box == null) return;
+                var form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form == null) return;
                 timer.Dispose();
-                ((Button)box.Controls.Find(buttonName, true)[0]).PerformClick();
+                action(form);
             };
             timer.Start();
         }

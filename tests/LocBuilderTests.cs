@@ -124,6 +124,11 @@ namespace Tests
             form.Controls.Find("kryptonRibbon1", true)[0].Controls.OfType<Button>().First(b => b.Text == text).PerformClick();
         }
 
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
         [Fact]
         public void Window_RunBuildsChangedWorkbooks_RebuildAll_ThemeAndLayoutKeptOnExit()
         {
@@ -153,7 +158,7 @@ namespace Tests
             Examples.LorneTiaExample.WaitFor(() => File.Exists(menuStrings), 20);
             Assert.True(File.Exists(menuStrings), outputWindow.Text);
 
-            ((KryptonContextMenuItem)typeof(MainForm).GetField("kryptonContextMenuItem8", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).PerformClick();
+            Field<KryptonContextMenuItem>(form, "kryptonContextMenuItem8").PerformClick();
             Assert.Equal(PaletteModeManager.Office2010Black, form.KryptonManager.GlobalPaletteMode);
             form.Width = 700;
             form.Close();
@@ -166,6 +171,49 @@ namespace Tests
             Assert.Equal(PaletteModeManager.Office2010Black, next.KryptonManager.GlobalPaletteMode);
             Assert.Equal(700, next.Width);
             next.Close();
+        }
+
+        [Fact]
+        public void Window_FirstStartAsksForFolders_PreferencesOkAndCancel_About_ExitSavesSettings()
+        {
+            typeof(Program).GetField("CONFIG_PATH").SetValue(null, Directory.CreateDirectory(Path.Combine(TempDir(), "LocBuilder")).FullName);
+            Program.LocBuilderSettings = new LocBuilderSettings();
+            Program.ExportCache = new ExportCacheData();
+            Examples.LorneTiaExample.WhenShown<ProjectSettingsDialog>(dialog =>
+            {
+                Field<ComboBox>(dialog, "cbExportType").SelectedItem = StringTableFile.ExportType.SeparateFiles;
+                Field<TextBox>(dialog, "tbSourceXlsxFolder").Text = "/xlsx";
+                ((Button)dialog.AcceptButton).PerformClick();
+            });
+            var form = new MainForm();
+            var outputWindow = (KryptonRichTextBox)form.Controls.Find("krtbOutputWindow", true)[0];
+            form.Show();
+            Examples.LorneTiaExample.WaitFor(() => outputWindow.Text.Contains("Warning"), 10);
+            Assert.EndsWith("1.0.0\nWarning: Project root folder is not set. Please update project settings.", outputWindow.Text);
+            Assert.Equal("/xlsx", Program.LocBuilderSettings.SourceXlsxFolder);
+            Assert.Equal(StringTableFile.ExportType.SeparateFiles, Program.LocBuilderSettings.ExportType);
+
+            // OK writes the colours and recolours the output window; Cancel goes back to the written ones.
+            Program.LocBuilderSettings.OutputWindowFontColor = System.Drawing.Color.Red;
+            Examples.LorneTiaExample.WhenShown<LorneTia.UI.TORMERENSettingsPage>(page => ((Button)page.AcceptButton).PerformClick());
+            Click(form, "Preferences");
+            Assert.Equal(System.Drawing.Color.Red.ToArgb(), outputWindow.StateCommon.Content.Color1.ToArgb());
+            Program.LocBuilderSettings.OutputWindowFontColor = System.Drawing.Color.Blue;
+            Examples.LorneTiaExample.WhenShown<LorneTia.UI.TORMERENSettingsPage>(page => ((Button)page.CancelButton).PerformClick());
+            Click(form, "Preferences");
+            Assert.Equal(System.Drawing.Color.Red.ToArgb(), outputWindow.StateCommon.Content.Color1.ToArgb());
+
+            string about = null;
+            Examples.LorneTiaExample.WhenShown<AboutDialog>(dialog => { about = dialog.Text; ((Button)dialog.AcceptButton).PerformClick(); });
+            Click(form, "About Loc Builder");
+            Assert.Equal("About Loc Builder", about);
+
+            Click(form, "Exit");
+            Assert.True(form.IsDisposed);
+            var saved = new LocBuilderSettings();
+            saved.ReadFromIniFile(Program.ConfigFile);
+            Assert.Equal("/xlsx", saved.SourceXlsxFolder);
+            Assert.Equal(System.Drawing.Color.Red.ToArgb(), ((System.Drawing.Color)saved.OutputWindowFontColor).ToArgb());
         }
     }
 }
