@@ -19,8 +19,9 @@ namespace Examples
     /// </summary>
     public static class CertControlExample
     {
-        static readonly string[] Clsids = { @"CLSID\{33FE9A3A-55F6-4B55-A473-D19A59C89E28}", @"CLSID\{03ACC284-B757-4B8F-9951-86E600D2CD06}" };
-        static int boxes;
+        public static readonly string[] Clsids = { @"CLSID\{33FE9A3A-55F6-4B55-A473-D19A59C89E28}", @"CLSID\{03ACC284-B757-4B8F-9951-86E600D2CD06}" };
+        /// <summary>How many message boxes Quiet has closed so far.</summary>
+        public static int BoxesClosed { get; private set; }
 
         public static void Run(string[] args)
         {
@@ -30,7 +31,7 @@ namespace Examples
                 Registry.ClassesRoot.DeleteSubKeyTree(k, false);
             Console.WriteLine("No CLSID keys: InitAx {0}, sign {1}, ReadCnFromFile {2}, ReadContentFromFile {3} \"{4}\"; message boxes closed: {5}",
                 Quiet(CertsHelper.InitAx), Quiet(() => CertsHelper.sign("x", "", out o)), Quiet(() => CertsHelper.ReadCnFromFile("", "", out o, out err)),
-                Quiet(() => CertsHelper.ReadContentFromFile(out o, out err)), err, boxes);
+                Quiet(() => CertsHelper.ReadContentFromFile(out o, out err)), err, BoxesClosed);
 
             foreach (string k in Clsids)
                 Registry.ClassesRoot.CreateSubKey(k).Close();
@@ -49,10 +50,10 @@ namespace Examples
         }
 
         /// <summary>Runs a call that may show a message box, closing boxes of this thread from a timer.</summary>
-        static bool Quiet(Func<bool> call)
+        public static bool Quiet(Func<bool> call)
         {
             var timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList()) { f.Close(); boxes++; } };
+            timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList()) { f.Close(); BoxesClosed++; } };
             timer.Start();
             try { return call(); } finally { timer.Dispose(); }
         }

@@ -1,13 +1,12 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
-using System.Windows.Forms;
 using CertControl;
 using Microsoft.Win32;
 using Xunit;
+using Ex = Examples.CertControlExample;
 
 namespace Tests
 {
@@ -17,23 +16,21 @@ namespace Tests
     /// </summary>
     public class CertControlTests
     {
-        static readonly string[] Clsids = { @"CLSID\{33FE9A3A-55F6-4B55-A473-D19A59C89E28}", @"CLSID\{03ACC284-B757-4B8F-9951-86E600D2CD06}" };
         static readonly X509Certificate2 Cert;
         static readonly string Unregistered;
-        static int boxes;
 
         static CertControlTests()
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "CertControlTests-" + Guid.NewGuid().ToString("N"))).FullName);
-            Cert = Examples.CertControlExample.AddSelfMadeCert("Test Signer");
+            Cert = Ex.AddSelfMadeCert("Test Signer");
             // Mono's registry keeps handing out a key opened once with a trailing "\" after it is deleted, so the
             // unregistered calls run here, before any test registers: with only the first CLSID key.
-            foreach (string k in Clsids)
+            foreach (string k in Ex.Clsids)
                 Registry.ClassesRoot.DeleteSubKeyTree(k, false);
-            Registry.ClassesRoot.CreateSubKey(Clsids[0]).Close();
+            Registry.ClassesRoot.CreateSubKey(Ex.Clsids[0]).Close();
             string o = null, err = null;
-            Unregistered = string.Join(",", Quiet(CertsHelper.InitAx), Quiet(() => CertsHelper.sign("x", "Test Signer", out o)), "[" + o + "]",
-                Quiet(() => CertsHelper.ReadCnFromFile("", "", out o, out err)), Quiet(() => CertsHelper.ReadContentFromFile(out o, out err)), err, boxes);
+            Unregistered = string.Join(",", Ex.Quiet(CertsHelper.InitAx), Ex.Quiet(() => CertsHelper.sign("x", "Test Signer", out o)), "[" + o + "]",
+                Ex.Quiet(() => CertsHelper.ReadCnFromFile("", "", out o, out err)), Ex.Quiet(() => CertsHelper.ReadContentFromFile(out o, out err)), err, Ex.BoxesClosed);
         }
 
         [Fact]
@@ -87,17 +84,9 @@ namespace Tests
 
         static void Register()
         {
-            foreach (string k in Clsids)
+            foreach (string k in Ex.Clsids)
                 Registry.ClassesRoot.CreateSubKey(k).Close();
             Assert.True(CertsHelper.InitAx());
-        }
-
-        static bool Quiet(Func<bool> call)
-        {
-            var timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList()) { f.Close(); boxes++; } };
-            timer.Start();
-            try { return call(); } finally { timer.Dispose(); }
         }
     }
 }

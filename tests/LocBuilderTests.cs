@@ -10,6 +10,7 @@ using ComponentFactory.Krypton.Toolkit;
 using EvriNor.Strings;
 using LocBuilder;
 using Xunit;
+using Ex = Examples.LorneTiaExample;
 
 namespace Tests
 {
@@ -129,14 +130,20 @@ namespace Tests
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
+        /// <summary>Sets what Program.Main would load: the settings and an empty export cache, with the per-user
+        /// config folder pointed into the temp folder, so the user's own layout and settings stay untouched.</summary>
+        static void StartFresh(string dir, LocBuilderSettings settings)
+        {
+            typeof(Program).GetField("CONFIG_PATH").SetValue(null, Directory.CreateDirectory(Path.Combine(dir, "LocBuilder")).FullName);
+            Program.LocBuilderSettings = settings;
+            Program.ExportCache = new ExportCacheData();
+        }
+
         [Fact]
         public void Window_RunBuildsChangedWorkbooks_RebuildAll_ThemeAndLayoutKeptOnExit()
         {
             string dir = TempDir(), source = Path.Combine(dir, "xlsx");
-            // The per-user config folder is pointed at the temp folder, so the user's own layout and settings stay untouched.
-            typeof(Program).GetField("CONFIG_PATH").SetValue(null, Directory.CreateDirectory(Path.Combine(dir, "LocBuilder")).FullName);
-            Program.LocBuilderSettings = new LocBuilderSettings { SourceXlsxFolder = source, ProjectRootFolder = Path.Combine(dir, "root") };
-            Program.ExportCache = new ExportCacheData();
+            StartFresh(dir, new LocBuilderSettings { SourceXlsxFolder = source, ProjectRootFolder = Path.Combine(dir, "root") });
             Directory.CreateDirectory(source);
             Workbook(source, "menu", new[] { Header, new[] { "OK", "Okay" } });
             Workbook(source, "broken", new[] { Header, new[] { null, "no id" } });
@@ -144,7 +151,7 @@ namespace Tests
             var form = new MainForm();
             Control outputWindow = form.Controls.Find("krtbOutputWindow", true)[0];
             form.Show();
-            Examples.LorneTiaExample.WaitFor(() => outputWindow.Text.Contains("Failed."), 20);
+            Ex.WaitFor(() => outputWindow.Text.Contains("Failed."), 20);
             string output = outputWindow.Text;
             Assert.StartsWith("Loc Builder 1.0.0\nBegin processing...", output);
             Assert.Contains("Building menu.xlsx...Complete.", output);
@@ -155,7 +162,7 @@ namespace Tests
             File.Delete(menuStrings);
             Click(form, "Clear Output Window");
             Click(form, "Rebuild All");
-            Examples.LorneTiaExample.WaitFor(() => File.Exists(menuStrings), 20);
+            Ex.WaitFor(() => File.Exists(menuStrings), 20);
             Assert.True(File.Exists(menuStrings), outputWindow.Text);
 
             Field<KryptonContextMenuItem>(form, "kryptonContextMenuItem8").PerformClick();
@@ -176,10 +183,8 @@ namespace Tests
         [Fact]
         public void Window_FirstStartAsksForFolders_PreferencesOkAndCancel_About_ExitSavesSettings()
         {
-            typeof(Program).GetField("CONFIG_PATH").SetValue(null, Directory.CreateDirectory(Path.Combine(TempDir(), "LocBuilder")).FullName);
-            Program.LocBuilderSettings = new LocBuilderSettings();
-            Program.ExportCache = new ExportCacheData();
-            Examples.LorneTiaExample.WhenShown<ProjectSettingsDialog>(dialog =>
+            StartFresh(TempDir(), new LocBuilderSettings());
+            Ex.WhenShown<ProjectSettingsDialog>(dialog =>
             {
                 Field<ComboBox>(dialog, "cbExportType").SelectedItem = StringTableFile.ExportType.SeparateFiles;
                 Field<TextBox>(dialog, "tbSourceXlsxFolder").Text = "/xlsx";
@@ -188,23 +193,23 @@ namespace Tests
             var form = new MainForm();
             var outputWindow = (KryptonRichTextBox)form.Controls.Find("krtbOutputWindow", true)[0];
             form.Show();
-            Examples.LorneTiaExample.WaitFor(() => outputWindow.Text.Contains("Warning"), 10);
+            Ex.WaitFor(() => outputWindow.Text.Contains("Warning"), 10);
             Assert.EndsWith("1.0.0\nWarning: Project root folder is not set. Please update project settings.", outputWindow.Text);
             Assert.Equal("/xlsx", Program.LocBuilderSettings.SourceXlsxFolder);
             Assert.Equal(StringTableFile.ExportType.SeparateFiles, Program.LocBuilderSettings.ExportType);
 
             // OK writes the colours and recolours the output window; Cancel goes back to the written ones.
             Program.LocBuilderSettings.OutputWindowFontColor = System.Drawing.Color.Red;
-            Examples.LorneTiaExample.WhenShown<LorneTia.UI.TORMERENSettingsPage>(page => ((Button)page.AcceptButton).PerformClick());
+            Ex.WhenShown<LorneTia.UI.TORMERENSettingsPage>(page => ((Button)page.AcceptButton).PerformClick());
             Click(form, "Preferences");
             Assert.Equal(System.Drawing.Color.Red.ToArgb(), outputWindow.StateCommon.Content.Color1.ToArgb());
             Program.LocBuilderSettings.OutputWindowFontColor = System.Drawing.Color.Blue;
-            Examples.LorneTiaExample.WhenShown<LorneTia.UI.TORMERENSettingsPage>(page => ((Button)page.CancelButton).PerformClick());
+            Ex.WhenShown<LorneTia.UI.TORMERENSettingsPage>(page => ((Button)page.CancelButton).PerformClick());
             Click(form, "Preferences");
             Assert.Equal(System.Drawing.Color.Red.ToArgb(), outputWindow.StateCommon.Content.Color1.ToArgb());
 
             string about = null;
-            Examples.LorneTiaExample.WhenShown<AboutDialog>(dialog => { about = dialog.Text; ((Button)dialog.AcceptButton).PerformClick(); });
+            Ex.WhenShown<AboutDialog>(dialog => { about = dialog.Text; ((Button)dialog.AcceptButton).PerformClick(); });
             Click(form, "About Loc Builder");
             Assert.Equal("About Loc Builder", about);
 

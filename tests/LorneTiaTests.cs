@@ -59,9 +59,7 @@ namespace Tests
             Ex.PressWhenShown("btnNo");
             Assert.Equal(DialogResult.No, TORMERENMessageBox.Show("Overwrite?", "T", MessageBoxButtons.YesNo, TORMERENMessageBoxIcon.Warning));
 
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) => { foreach (var f in Application.OpenForms.OfType<TORMERENMessageBox>().ToList()) { timer.Dispose(); f.Close(); } };
-            timer.Start();
+            Ex.WhenShown<TORMERENMessageBox>(box => box.Close());
             Assert.Equal(DialogResult.No, TORMERENMessageBox.Show("Closed", "T", MessageBoxButtons.YesNo, TORMERENMessageBoxIcon.Question));
 
             CommonUtils.SuppressPopups = true;
