@@ -153,8 +153,9 @@ namespace VisualHint.SmartPropertyGrid
 
         /// <summary>Null for the grid's hidden top row and past the end.</summary>
         public Property Property { get { return m_node == m_grid.m_root ? null : m_node; } }
-        public bool HasParent { get { return m_node != null && m_node.ParentProperty != null; } }
-        public PropertyEnumerator Parent { get { return HasParent ? new PropertyEnumerator(m_grid, m_node.ParentProperty) : null; } }
+        /// <summary>False for a root category: the grid's hidden top row is no parent here, though Parent still reaches it.</summary>
+        public bool HasParent { get { return m_node != null && m_node.ParentProperty != null && m_node.ParentProperty != m_grid.m_root; } }
+        public PropertyEnumerator Parent { get { return m_node != null && m_node.ParentProperty != null ? new PropertyEnumerator(m_grid, m_node.ParentProperty) : null; } }
         public PropertyEnumerator Children { get { return new PropertyEnumerator(m_grid, m_node.ChildProperties.FirstOrDefault()); } }
         public PropertyEnumerator RightBound { get { return new PropertyEnumerator(m_grid, null); } }
 

@@ -83,6 +83,7 @@ namespace Tests
             Assert.Equal(new[] { "0*:1 4 5", "4:6", "0*:2" }, data.GenerateNodeRuns().Select(r =>
                 r.ResetNode.NodeID + (r.IsStartNode ? "*" : "") + ":" + string.Join(" ", r.Nodes.Select(n => n.NodeID))));
             Assert.Empty(new ConversationData().GenerateNodeRuns());
+            Assert.Empty(Examples.EvriNorExample.LevelOrder(new SortedDictionary<int, FlowChartNode>(new ConversationData().Nodes.ToDictionary(n => n.NodeID))));
 
             Assert.Equal(1, data.GetPrecedingNodeID(3));
             Assert.Equal(3, data.GetPrecedingNodeID(6));
@@ -95,6 +96,8 @@ namespace Tests
             var leave = (PlayerResponseNode)Conversation().GetNodeByID(2);
             leave.ExcludedSpeakerClasses.Add(Guid.NewGuid());
             var clone = (PlayerResponseNode)leave.Clone();
+            clone.OnExitScripts[0].Data.FullName = "Quest.TakeGold";
+            ((ConditionalCall)clone.Conditionals.Components[0]).Data.FullName = "Player.IsPoor";
             clone.OnExitScripts.Clear();
             clone.ExcludedSpeakerClasses.Clear();
             ((ConditionalExpression)clone.Conditionals.Components[1]).Components.Clear();
@@ -104,7 +107,7 @@ namespace Tests
             Assert.True(leave.HasScripts);
             Assert.True(leave.HasScript("Quest.GiveGold"));
             Assert.False(leave.HasScript("quest.givegold"));
-            Assert.True(leave.HasConditional("World.IsNight"));
+            Assert.True(leave.HasConditional("World.IsNight") && leave.HasConditional("Player.HasGold"));
             Assert.False(leave.HasConditional("Quest.GiveGold"));
 
             var nested = (ConditionalExpression)leave.Conditionals.Components[1];

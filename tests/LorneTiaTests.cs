@@ -58,6 +58,8 @@ namespace Tests
             Assert.Equal(DialogResultYesToAll.YesToAll, TORMERENMessageBox.Show("Replace all?", "T", MessageBoxYesToAllButtons.YesToAllNoToAll, TORMERENMessageBoxIcon.Sync));
             Ex.PressWhenShown("btnNo");
             Assert.Equal(DialogResult.No, TORMERENMessageBox.Show("Overwrite?", "T", MessageBoxButtons.YesNo, TORMERENMessageBoxIcon.Warning));
+            Ex.PressWhenShown("btnIgnore");
+            Assert.Equal(DialogResult.Ignore, TORMERENMessageBox.Show("Tape drive not ready", "Backup", MessageBoxButtons.AbortRetryIgnore));
 
             Ex.WhenShown<TORMERENMessageBox>(box => box.Close());
             Assert.Equal(DialogResult.No, TORMERENMessageBox.Show("Closed", "T", MessageBoxButtons.YesNo, TORMERENMessageBoxIcon.Question));
@@ -101,7 +103,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SettingsPage_GridEditWritesObject_FileRoundTripKeepsInstance()
+        public void SettingsPage_GridEditWritesObject_RowNamesWalkCategories_FileRoundTripKeepsInstance()
         {
             var settings = new Ex.ExampleSettings();
             settings.RestoreDefaults();
@@ -110,9 +112,18 @@ namespace Tests
                 page.AddSettings(settings);
                 page.Show();
                 var grid = page.Controls.OfType<VisualHint.SmartPropertyGrid.PropertyGrid>().First();
-                Assert.DoesNotContain(grid.GetAllProperties().Cast<Property>(), p => p.DisplayName == "Hidden");
+                Assert.Empty(grid.GetAllProperties().Cast<Property>().Where(p => new[] { "Hidden", "Category", "SubCategory" }.Contains(p.DisplayName)));
                 grid.GetPropertyEnumeratorByDisplayName("Line Count").Property.Value.SetValue(25);
                 Assert.Equal(25, settings.LineCount);
+            }
+            using (var grid = new VisualHint.SmartPropertyGrid.PropertyGrid())
+            {
+                PropertyEnumerator general = grid.AppendRootCategory(0, "General");
+                PropertyEnumerator width = grid.AppendProperty(grid.AppendSubCategory(general, 1, "Geometry"), 2, "Box Width", settings, "LineCount", "");
+                Assert.Equal(new[] { "General.Geometry.Box Width", "General.Geometry.LineCount", "General.Geometry.Box Width", "General.Box Label" },
+                    new[] { AttributeUtils.MakeNameFromProperty(width), AttributeUtils.MakeUnderlyingNameFromProperty(width),
+                        AttributeUtils.MakeNameFromPropertyWithoutCategories(width),
+                        AttributeUtils.MakeNameFromProperty(grid.AppendProperty(general, 3, "Box Label", settings, "Title", "")) });
             }
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "settings.ini");
             settings.SaveToIniFile(file);

@@ -36,8 +36,8 @@ namespace LorneTia
             // Iterate through all properties
             foreach (PropertyInfo cPropertyInfo in cProperties)
             {
-                // If there is a browsable attribute and it is false, ignore this property
-                if (cPropertyInfo.GetCustomAttributes(typeof(BrowsableAttribute), true).OfType<BrowsableAttribute>().Where(
+                // If there is a browsable attribute and it is false, here or on the property it overrides, ignore this property
+                if (Attribute.GetCustomAttributes(cPropertyInfo, typeof(BrowsableAttribute), true).OfType<BrowsableAttribute>().Where(
                     d => !d.Browsable).Count() > 0)
                     continue;
 

@@ -153,6 +153,7 @@ namespace LorneTia
             this.btnIgnore.TabIndex = 2;
             this.btnIgnore.Values.Text = "&Ignore";
             this.btnIgnore.Visible = false;
+            this.btnIgnore.Click += new System.EventHandler(this.btnIgnore_Click);
             // 
             // btnNo
             // 
@@ -599,7 +600,7 @@ namespace LorneTia
 
         /// <summary>
         /// Cancel, Yes and No write both result fields because those buttons appear in both Show
-        /// families, while OK, Abort and Retry write only m_result.
+        /// families, while OK, Abort, Retry and Ignore write only m_result.
         /// </summary>
         private void btnCancel_Click(object sender, EventArgs e)
         {
@@ -626,6 +627,15 @@ namespace LorneTia
             if (CommonUtils.DesignMode) return;
 
             this.m_result = System.Windows.Forms.DialogResult.Retry;
+            this.Close();
+        }
+
+        private void btnIgnore_Click(object sender, EventArgs e)
+        {
+            // handle design mode, this gets called when closing windows in visual studio
+            if (CommonUtils.DesignMode) return;
+
+            this.m_result = System.Windows.Forms.DialogResult.Ignore;
             this.Close();
         }
 

@@ -3,6 +3,7 @@
  * The settings file holds the object as XML; reading it copies each stored property onto this
  * instance, so references to the object stay valid.
  */
+using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using System.Xml.Serialization;
@@ -11,10 +12,10 @@ namespace LorneTia
 {
     public abstract class TORMERENSettings
     {
-        [XmlIgnore]
+        [XmlIgnore, Browsable(false)]
         public abstract string Category { get; }
 
-        [XmlIgnore]
+        [XmlIgnore, Browsable(false)]
         public abstract string SubCategory { get; }
 
         public abstract void RestoreDefaults();

@@ -17,6 +17,13 @@ namespace EvriNor.FlowCharts
 
         public ScriptCallData Data { get; set; }
 
+        public override object Clone()
+        {
+            ConditionalCall call = (ConditionalCall)MemberwiseClone();
+            call.Data = Data.Clone();
+            return call;
+        }
+
         public override void GetAllScriptCalls(List<ScriptCallData> scriptCallContainer)
         {
             scriptCallContainer.Add(Data);

@@ -1,5 +1,5 @@
 /*
- * A script call attached to a node, and the data naming the script it calls.
+ * A script call attached to a node, and the data naming the script it calls; a copy gets its own data.
  */
 using System;
 
@@ -13,6 +13,11 @@ namespace EvriNor.FlowCharts
         }
 
         public string FullName { get; set; }
+
+        public ScriptCallData Clone()
+        {
+            return (ScriptCallData)MemberwiseClone();
+        }
     }
 
     public class ScriptCall : ICloneable
@@ -26,7 +31,9 @@ namespace EvriNor.FlowCharts
 
         public virtual object Clone()
         {
-            return MemberwiseClone();
+            ScriptCall call = (ScriptCall)MemberwiseClone();
+            call.Data = Data.Clone();
+            return call;
         }
     }
 }

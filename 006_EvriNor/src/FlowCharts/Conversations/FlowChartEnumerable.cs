@@ -110,7 +110,7 @@ namespace EvriNor.FlowCharts.Conversations
 
     public class BreadthEnumeration : IEnumerator
     {
-        private int m_depthIndex;
+        private int m_depthIndex = -1;
         private int m_childIndex;
         private List<List<FlowChartNode>> m_breadthList = new List<List<FlowChartNode>>();
 
@@ -180,7 +180,7 @@ namespace EvriNor.FlowCharts.Conversations
         }
 
         /// <summary>
-        /// The first call only moves to level 0 and yields its first node. Later calls step through
+        /// The first call only moves to level 0 and answers whether it has a node. Later calls step through
         /// each level and then on to the next, returning false after the last. For example, levels
         /// [[0], [1, 2]] yield 0, 1, 2.
         /// </summary>
@@ -189,7 +189,7 @@ namespace EvriNor.FlowCharts.Conversations
             if (m_depthIndex == -1)
             {
                 m_depthIndex++;
-                return true;
+                return m_breadthList.Count > 0;
             }
 
             m_childIndex++;
