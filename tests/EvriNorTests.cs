@@ -83,7 +83,7 @@ namespace Tests
             Assert.Equal(new[] { "0*:1 4 5", "4:6", "0*:2" }, data.GenerateNodeRuns().Select(r =>
                 r.ResetNode.NodeID + (r.IsStartNode ? "*" : "") + ":" + string.Join(" ", r.Nodes.Select(n => n.NodeID))));
             Assert.Empty(new ConversationData().GenerateNodeRuns());
-            Assert.Empty(Examples.EvriNorExample.LevelOrder(new SortedDictionary<int, FlowChartNode>(new ConversationData().Nodes.ToDictionary(n => n.NodeID))));
+            Assert.Empty(Examples.EvriNorExample.LevelOrder(new SortedDictionary<int, FlowChartNode>()));
 
             Assert.Equal(1, data.GetPrecedingNodeID(3));
             Assert.Equal(3, data.GetPrecedingNodeID(6));
