@@ -137,7 +137,7 @@ namespace VisualHint.SmartPropertyGrid
     }
 
     /// <summary>
-    /// A position in the grid's tree; MoveNext walks it depth first and returns the same enumerator.
+    /// A position in the grid's tree; MoveNext returns a new enumerator on the next row, depth first, and leaves this one where it stands.
     /// Two enumerators are equal when they stand on the same row; past the last row is RightBound.
     /// </summary>
     public class PropertyEnumerator : ICloneable
@@ -167,15 +167,11 @@ namespace VisualHint.SmartPropertyGrid
             if (m_node == null)
                 return this;
             if (m_node.ChildProperties.Count > 0)
-            {
-                m_node = m_node.ChildProperties[0];
-                return this;
-            }
+                return new PropertyEnumerator(m_grid, m_node.ChildProperties[0]);
             Property node = m_node;
             while (node != null && NextSibling(node) == null)
                 node = node.ParentProperty;
-            m_node = node == null ? null : NextSibling(node);
-            return this;
+            return new PropertyEnumerator(m_grid, node == null ? null : NextSibling(node));
         }
 
         internal static Property NextSibling(Property node)
@@ -201,7 +197,7 @@ namespace VisualHint.SmartPropertyGrid
         public override int GetHashCode() { return m_node == null ? 0 : m_node.GetHashCode(); }
     }
 
-    /// <summary>Walks the rows that share one parent.</summary>
+    /// <summary>Walks the rows that share one parent; its MoveNext moves this enumerator itself.</summary>
     public class PropertySiblingEnumerator : PropertyEnumerator
     {
         internal PropertySiblingEnumerator(PropertyGrid grid, Property node) : base(grid, node) { }
@@ -321,14 +317,14 @@ namespace VisualHint.SmartPropertyGrid
 
         public void ExpandAllProperties(bool expand)
         {
-            for (PropertyEnumerator e = FirstProperty; e != e.RightBound; e.MoveNext())
+            for (PropertyEnumerator e = FirstProperty; e != e.RightBound; e = e.MoveNext())
                 ExpandProperty(e.Clone() as PropertyEnumerator, expand);
         }
 
         public object SavePropertiesStates(bool saveVisualAttributes)
         {
             PropertiesStates states = new PropertiesStates { SaveVisualAttributes = saveVisualAttributes };
-            for (PropertyEnumerator e = FirstProperty; e != e.RightBound; e.MoveNext())
+            for (PropertyEnumerator e = FirstProperty; e != e.RightBound; e = e.MoveNext())
                 states.States[e.m_node.Id] = new PropertiesStates.PropertyState { propertyEnumerator = e.Clone() as PropertyEnumerator };
             return states;
         }

@@ -124,6 +124,7 @@ namespace Tests
                     new[] { AttributeUtils.MakeNameFromProperty(width), AttributeUtils.MakeUnderlyingNameFromProperty(width),
                         AttributeUtils.MakeNameFromPropertyWithoutCategories(width),
                         AttributeUtils.MakeNameFromProperty(grid.AppendProperty(general, 3, "Box Label", settings, "Title", "")) });
+                Assert.Equal(new[] { "General", "Geometry", "Box Width", "Box Label" }, grid.GetAllPropertyEnumerators().Select(e => e.Property.DisplayName));
             }
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "settings.ini");
             settings.SaveToIniFile(file);
