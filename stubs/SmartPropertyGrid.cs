@@ -318,14 +318,14 @@ namespace VisualHint.SmartPropertyGrid
         public void ExpandAllProperties(bool expand)
         {
             for (PropertyEnumerator e = FirstProperty; e != e.RightBound; e = e.MoveNext())
-                ExpandProperty(e.Clone() as PropertyEnumerator, expand);
+                ExpandProperty(e, expand);
         }
 
         public object SavePropertiesStates(bool saveVisualAttributes)
         {
             PropertiesStates states = new PropertiesStates { SaveVisualAttributes = saveVisualAttributes };
             for (PropertyEnumerator e = FirstProperty; e != e.RightBound; e = e.MoveNext())
-                states.States[e.m_node.Id] = new PropertiesStates.PropertyState { propertyEnumerator = e.Clone() as PropertyEnumerator };
+                states.States[e.m_node.Id] = new PropertiesStates.PropertyState { propertyEnumerator = e };
             return states;
         }
 
