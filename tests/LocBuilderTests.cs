@@ -165,6 +165,17 @@ namespace Tests
             Ex.WaitFor(() => File.Exists(menuStrings), 20);
             Assert.True(File.Exists(menuStrings), outputWindow.Text);
 
+            // Stop pressed while the worker is about to print for a queued file (the UI thread is busy, so the
+            // worker's message waits) must not hang: the watchdog frees TriggerStop's wait only if it did.
+            File.SetLastWriteTime(Path.Combine(source, "menu.xlsx"), DateTime.Now.AddMinutes(1));
+            Ex.WaitFor(() => Field<System.Collections.Generic.Queue<string>>(form, "BuildQueue").Count > 0, 5);
+            System.Threading.Thread.Sleep(500);
+            bool hung = false;
+            var finished = Field<System.Threading.AutoResetEvent>(form, "BuildWorkerFinishedEvent");
+            using (new System.Threading.Timer(_ => { hung = true; finished.Set(); }, null, 10000, System.Threading.Timeout.Infinite))
+                Click(form, "Stop");
+            Assert.False(hung);
+
             Field<KryptonContextMenuItem>(form, "kryptonContextMenuItem8").PerformClick();
             Assert.Equal(PaletteModeManager.Office2010Black, form.KryptonManager.GlobalPaletteMode);
             form.Width = 700;
@@ -203,10 +214,14 @@ namespace Tests
             Ex.WhenShown<LorneTia.UI.TORMERENSettingsPage>(page => ((Button)page.AcceptButton).PerformClick());
             Click(form, "Preferences");
             Assert.Equal(System.Drawing.Color.Red.ToArgb(), outputWindow.StateCommon.Content.Color1.ToArgb());
+            // A project folder changed since then survives the Cancel.
+            Ex.WhenShown<ProjectSettingsDialog>(dialog => { Field<TextBox>(dialog, "tbSourceXlsxFolder").Text = "/xlsx2"; ((Button)dialog.AcceptButton).PerformClick(); });
+            Click(form, "Project Settings");
             Program.LocBuilderSettings.OutputWindowFontColor = System.Drawing.Color.Blue;
             Ex.WhenShown<LorneTia.UI.TORMERENSettingsPage>(page => ((Button)page.CancelButton).PerformClick());
             Click(form, "Preferences");
             Assert.Equal(System.Drawing.Color.Red.ToArgb(), outputWindow.StateCommon.Content.Color1.ToArgb());
+            Assert.Equal("/xlsx2", Program.LocBuilderSettings.SourceXlsxFolder);
 
             string about = null;
             Ex.WhenShown<AboutDialog>(dialog => { about = dialog.Text; ((Button)dialog.AcceptButton).PerformClick(); });
@@ -217,7 +232,7 @@ namespace Tests
             Assert.True(form.IsDisposed);
             var saved = new LocBuilderSettings();
             saved.ReadFromIniFile(Program.ConfigFile);
-            Assert.Equal("/xlsx", saved.SourceXlsxFolder);
+            Assert.Equal("/xlsx2", saved.SourceXlsxFolder);
             Assert.Equal(System.Drawing.Color.Red.ToArgb(), ((System.Drawing.Color)saved.OutputWindowFontColor).ToArgb());
         }
     }

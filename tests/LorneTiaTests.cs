@@ -120,7 +120,7 @@ namespace Tests
             {
                 PropertyEnumerator general = grid.AppendRootCategory(0, "General");
                 PropertyEnumerator width = grid.AppendProperty(grid.AppendSubCategory(general, 1, "Geometry"), 2, "Box Width", settings, "LineCount", "");
-                Assert.Equal(new[] { "General.Geometry.Box Width", "General.Geometry.LineCount", "General.Geometry.Box Width", "General.Box Label" },
+                Assert.Equal(new[] { "General.Geometry.Box Width", "General.Geometry.LineCount", "Geometry.Box Width", "General.Box Label" },
                     new[] { AttributeUtils.MakeNameFromProperty(width), AttributeUtils.MakeUnderlyingNameFromProperty(width),
                         AttributeUtils.MakeNameFromPropertyWithoutCategories(width),
                         AttributeUtils.MakeNameFromProperty(grid.AppendProperty(general, 3, "Box Label", settings, "Title", "")) });
@@ -146,8 +146,15 @@ namespace Tests
             Assert.True("report.xlsx".Like("*.XLSX"));
             Assert.False("ab.txt".Like("?.txt"));
             var converter = System.ComponentModel.TypeDescriptor.GetConverter(typeof(ExpandableHDRColorAlpha));
-            Assert.Equal("[1,0.5,0,1,4]", converter.ConvertToString(converter.ConvertFromString("[1, 0.5, 0, 1, 4]")));
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try { Assert.Equal("[1,0.5,0,1,4]", converter.ConvertToString(converter.ConvertFromString("[1, 0.5, 0, 1, 4]"))); }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
             Assert.Equal(0f, ((ExpandableHDRColorAlpha)converter.ConvertFromString("[-1,x]")).Alpha);
+            Assert.Equal("[0,0,0,0,0]", converter.ConvertToString(converter.ConvertFromString("[-1,x]")));
+            var label = new System.Windows.Forms.Label();
+            AttributeUtils.SetPropertyValue(label, "Tag.Length", "x");
+            Assert.Null(label.Tag);
         }
     }
 }

@@ -24,6 +24,9 @@ namespace CertControl
         {
             RegistryKey rkCertKitAX = Registry.ClassesRoot.OpenSubKey(@"CLSID\{33FE9A3A-55F6-4B55-A473-D19A59C89E28}\");//CERTKITAX注册标识
             RegistryKey rkCertKitAX_New = Registry.ClassesRoot.OpenSubKey(@"CLSID\{03ACC284-B757-4B8F-9951-86E600D2CD06}\");
+            // Only whether each key exists is needed, so both are closed at once.
+            rkCertKitAX?.Close();
+            rkCertKitAX_New?.Close();
             // Both class IDs must be registered; either one missing counts as an unregistered
             // environment.
             if (rkCertKitAX == null || rkCertKitAX_New == null)

@@ -29,8 +29,9 @@ namespace LocBuilder
 			// Starting from a fresh instance means Top and Left keep the constructor's value of 20
 			// whenever the form is maximized or minimized.
 			LocBuilderLayout settings = new LocBuilderLayout();
-			settings.Width = form.Width;
-			settings.Height = form.Height;
+			// A maximized or minimized form keeps its normal size in RestoreBounds.
+			settings.Width = form.WindowState == FormWindowState.Normal ? form.Width : form.RestoreBounds.Width;
+			settings.Height = form.WindowState == FormWindowState.Normal ? form.Height : form.RestoreBounds.Height;
 			settings.Maximized = form.WindowState == FormWindowState.Maximized;
 			// Only restore positions for non-maximized forms. Otherwise, we risk moving it to an unavailable screen.
 			if (form.WindowState == FormWindowState.Normal)

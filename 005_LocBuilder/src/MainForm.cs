@@ -3,7 +3,7 @@
  * and a polling build loop. A one-second UI timer scans the source folder for .xlsx files whose
  * last write time is newer than their export cache entry and queues them. A BackgroundWorker takes
  * files from the queue one at a time, calls ExcelConverter.ConvertFile, records the export time in
- * Program.ExportCache, and marshals progress messages back to the UI thread through Invoke.
+ * Program.ExportCache, and marshals progress messages back to the UI thread through BeginInvoke.
  * IsRunning gates the timer. TriggerRun creates a fresh worker and finish event; TriggerStop
  * cancels the worker and blocks until the worker's finally block sets that event. BuildQueue and
  * Program.ExportCache are shared by both threads and are locked around access.
@@ -599,7 +599,7 @@ namespace LocBuilder
             // A message starts on a new line unless the window is empty, so the log never begins
             // with a blank line. OutputPartialMessage continues the current line, e.g. "Building
             // a.xlsx..." followed by "Complete." reads "Building a.xlsx...Complete.". Both touch
-            // the control directly, so the worker calls them through Invoke.
+            // the control directly, so the worker calls them through BeginInvoke.
             if (krtbOutputWindow.Text.Length == 0)
             {
                 krtbOutputWindow.AppendText(message);
@@ -747,8 +747,8 @@ namespace LocBuilder
         /// </summary>
         private void EditProjectSettings()
         {
-            // The three project values are copied only when the dialog returns OK, and they are
-            // written to disk later by FormClosing. An active run is stopped and started again
+            // The three project values are copied only when the dialog returns OK, and written to
+            // disk at once, so a cancelled Preferences dialog re-reads them. An active run is stopped and started again
             // after the change; the ribbon is refreshed whatever the dialog result.
             using (ProjectSettingsDialog psDialog = new ProjectSettingsDialog())
             {
@@ -757,6 +757,7 @@ namespace LocBuilder
                     Program.LocBuilderSettings.ExportType = psDialog.ExportType;
                     Program.LocBuilderSettings.SourceXlsxFolder = psDialog.SourceXlsxFolder;
                     Program.LocBuilderSettings.ProjectRootFolder = psDialog.ProjectRootFolder;
+                    Program.SaveLocBuilderSettings();
 
                     if (this.IsRunning)
                     {
@@ -813,6 +814,7 @@ namespace LocBuilder
             IsRunning = true;
 
             // A new unsignaled event per run ties TriggerStop's wait to this run's worker.
+            if (BuildWorkerFinishedEvent != null) BuildWorkerFinishedEvent.Dispose();
             this.BuildWorkerFinishedEvent = new AutoResetEvent(false);
             OutputMessage("Begin processing...");
             ResetBuildThread();
@@ -938,10 +940,11 @@ namespace LocBuilder
                                 // Output progress message
                                 if (!IsDisposed && !Disposing)
                                 {
-                                    // Invoke blocks this thread until the UI thread has printed
-                                    // the message; the IsDisposed and Disposing checks skip it
+                                    // BeginInvoke posts the message without waiting, so a Stop
+                                    // that blocks the UI thread until this worker ends cannot
+                                    // deadlock; the IsDisposed and Disposing checks skip it
                                     // once the form is going away.
-                                    Invoke(new MethodInvoker(() =>
+                                    BeginInvoke(new MethodInvoker(() =>
                                     {
                                         OutputMessage("Building " + Path.GetFileName(filename) + "...");
                                     }));
@@ -976,14 +979,14 @@ namespace LocBuilder
                                 {
                                     if (!IsDisposed && !Disposing)
                                     {
-                                        Invoke(new MethodInvoker(() =>
+                                        BeginInvoke(new MethodInvoker(() =>
                                         {
                                             OutputPartialMessage("Failed. Could not access last write time. " + exc.Message);
                                         }));
                                     }
-                                    // The continue skips the Dequeue below and the sleep, so the
-                                    // same file stays at the head and is tried again at once on
-                                    // the next pass.
+                                    // The file is dequeued here, as the continue skips the
+                                    // Dequeue below; the next scan queues it again.
+                                    BuildQueue.Dequeue();
                                     continue;
                                 }
 
@@ -992,14 +995,14 @@ namespace LocBuilder
                                 {
                                     if (success)
                                     {
-                                        Invoke(new MethodInvoker(() =>
+                                        BeginInvoke(new MethodInvoker(() =>
                                         {
                                             OutputPartialMessage("Complete.");
                                         }));
                                     }
                                     else
                                     {
-                                        Invoke(new MethodInvoker(() =>
+                                        BeginInvoke(new MethodInvoker(() =>
                                         {
                                             OutputPartialMessage("Failed.");
                                             // The converter's error text goes on its own line

@@ -177,7 +177,7 @@ namespace LorneTia
                 }
                 if (cParent != null && cParent.Property != null && !(cParent.Property is RootCategory))
                 {
-                    sName = MakeNameFromProperty(cParent);
+                    sName = MakeNameFromPropertyWithoutCategories(cParent);
                     sName += ".";
                 }
             }
@@ -287,6 +287,7 @@ namespace LorneTia
                 string sPart = sParts[iIndex].ToLower();
                 Type cType = cCurrent.GetType();
                 object cValue = null;
+                cTargetInfo = null;
 
                 if (cType.IsGenericType)
                 {
@@ -337,7 +338,8 @@ namespace LorneTia
                 }
             }
 
-            if (cTargetInfo != null && cCurrent != null)
+            // A null value or unknown name before the last segment leaves nothing to assign.
+            if (cTargetInfo != null && cCurrent != null && iIndex >= sParts.Length - 1)
             {
                 try
                 {

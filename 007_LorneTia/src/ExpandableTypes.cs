@@ -9,6 +9,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using VisualHint.SmartPropertyGrid;
 
 
@@ -24,6 +25,7 @@ namespace LorneTia
 
 		public ExpandableHDRColorAlpha()
 		{
+			colorRGB = new ExpandableColor();
 		}
 		public ExpandableHDRColorAlpha(float rr, float gg, float bb, float aa, float ii)
 		{
@@ -88,7 +90,8 @@ namespace LorneTia
 		{
 			// Produces text such as "[1,0.5,0,1,4]" in the order R, G, B, alpha, intensity, which
 			// is the layout FromString expects.
-			return ("["+colorRGB.R.ToString()+","+colorRGB.G.ToString()+","+colorRGB.B.ToString()+","+a.ToString()+","+i.ToString()+"]");
+			CultureInfo c = CultureInfo.InvariantCulture;
+			return ("["+colorRGB.R.ToString(c)+","+colorRGB.G.ToString(c)+","+colorRGB.B.ToString(c)+","+a.ToString(c)+","+i.ToString(c)+"]");
 		}
 
 		public static ExpandableHDRColorAlpha FromString(string str)
@@ -102,7 +105,8 @@ namespace LorneTia
 				return (new ExpandableHDRColorAlpha());
 
 			System.Text.RegularExpressions.Match mr=s_cRegex.Match(sr);
-			return (new ExpandableHDRColorAlpha(float.Parse(mr.Groups[1].Value),float.Parse(mr.Groups[2].Value),float.Parse(mr.Groups[3].Value),float.Parse(mr.Groups[4].Value),float.Parse(mr.Groups[5].Value)));
+			CultureInfo c = CultureInfo.InvariantCulture;
+			return (new ExpandableHDRColorAlpha(float.Parse(mr.Groups[1].Value,c),float.Parse(mr.Groups[2].Value,c),float.Parse(mr.Groups[3].Value,c),float.Parse(mr.Groups[4].Value,c),float.Parse(mr.Groups[5].Value,c)));
 		}
 	}
 
@@ -127,7 +131,7 @@ namespace LorneTia
 					if (obj is ICollection)
 						s = ConvertTo(obj, typeof(string)) as string;
 					else
-						s = obj.ToString();
+						s = obj?.ToString();
 					// Skipping empty strings keeps blank lines and leading newlines out of the
 					// result.
 					if (!string.IsNullOrEmpty(s))

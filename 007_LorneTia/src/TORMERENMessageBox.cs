@@ -540,6 +540,7 @@ namespace LorneTia
 
             if (CommonUtils.SuppressPopups)
             {
+                tormerenMessageBox.Dispose();
                 return;
             }
 

@@ -112,7 +112,8 @@ namespace EvriNor.FlowCharts
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Built from the same fields that Equals compares, so equal links hash alike.
+            return ToNodeID.GetHashCode() ^ FromNodeID.GetHashCode() ^ PointsToGhost.GetHashCode();
         }
 
         public void SetSourceObject()
