@@ -64,6 +64,7 @@ namespace ComponentFactory.Krypton.Toolkit
         }
         public PaletteInputControlTripleStates StateCommon { get; private set; }
         public PaletteInputControlTripleStates StateNormal { get; private set; }
+        public KryptonContextMenu KryptonContextMenu { get; set; }
         /// <summary>The inner rich text box; here the control itself.</summary>
         public RichTextBox RichTextBox { get { return this; } }
     }

@@ -1,9 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using LorneTia;
 using LorneTia.UI;
+using ComponentFactory.Krypton.Toolkit;
 using VisualHint.SmartPropertyGrid;
 using Xunit;
 using Ex = Examples.LorneTiaExample;
@@ -74,17 +76,37 @@ namespace Tests
         }
 
         [Fact]
-        public void Console_TrimsToThresholdAboveMaxLines_ColoursLines_RaisesInput()
+        public void Console_TrimsToThresholdAboveMaxLines_ColoursLines_MenuHidesKinds_SavesAndLogs_RaisesInput()
         {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(dir, "locked"));
             using (var console = new TORMERENConsole())
             {
                 string typed = null;
                 console.OnConsoleInput += (s, e) => typed = e.Input;
+                console.BaseLocalLogPath = dir;
                 console.Show();
                 console.WriteLine(TORMERENConsole.LineType.Error, (object)null, "bad");
                 Ex.WaitFor(() => console.ConsoleText.Contains("bad"));
                 console.ConsoleTextBox.Select(0, 1);
                 Assert.Equal(System.Drawing.Color.Red.ToArgb(), console.ConsoleTextBox.SelectionColor.ToArgb());
+                console.WriteLine(TORMERENConsole.LineType.External, (object)null, "ok");
+                Ex.WaitFor(() => console.ConsoleText.Contains("ok"));
+                console.ConsoleTextBox.Select(0, 1);
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), console.ConsoleTextBox.SelectionColor.ToArgb());
+                console.ConsoleTextBox.Select(console.ConsoleTextBox.Text.IndexOf("ok"), 1);
+                Assert.Equal(System.Drawing.Color.DarkGreen.ToArgb(), console.ConsoleTextBox.SelectionColor.ToArgb());
+
+                var menu = ((KryptonContextMenuItems)console.ConsoleTextBox.KryptonContextMenu.Items[0]).Items.OfType<KryptonContextMenuItem>().ToArray();
+                console.WriteLine(TORMERENConsole.LineType.Warning, (object)null, "w");
+                console.WriteLine(TORMERENConsole.LineType.Info, (object)null, "i");
+                Ex.WaitFor(() => console.ConsoleText.Contains("Info"));
+                for (int i = 1; i <= 4; i++)
+                    menu[i].PerformClick();
+                Assert.Equal("", console.ConsoleText);
+                foreach (int i in new[] { 1, 3, 4 })
+                    menu[i].PerformClick();
+                Assert.Equal("Error:\tbad\nExternal:\tok\nInfo:\ti\n".Replace("\n", Environment.NewLine), console.ConsoleText);
 
                 console.Clear();
                 console.MaxLines = 3;
@@ -93,13 +115,33 @@ namespace Tests
                     console.WriteLine("line " + i);
                 Ex.WaitFor(() => console.ConsoleText.Contains("line 3"));
                 Assert.StartsWith("line 1", console.ConsoleText);
-                console.WriteLine("line 4");
+                console.WriteLine(TORMERENConsole.LineType.Error, "", "line 4");
                 Ex.WaitFor(() => console.ConsoleText.Contains("line 4"));
                 Assert.Equal("line 3" + Environment.NewLine + "line 4" + Environment.NewLine, console.ConsoleText);
+                console.ConsoleTextBox.Select(7, 1);
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), console.ConsoleTextBox.SelectionColor.ToArgb());
+                console.WriteLine(TORMERENConsole.LineType.Warning, (object)null, "hidden");
+                console.WriteLine("line 5");
+                console.WriteLine("line 6");
+                Ex.WaitFor(() => console.ConsoleText.Contains("line 6"));
+                Assert.Equal("line 5" + Environment.NewLine + "line 6" + Environment.NewLine, console.ConsoleText);
+                console.SaveToFile(Path.Combine(dir, "saved.txt"));
+                Assert.Equal(console.ConsoleTextBox.Text, File.ReadAllText(Path.Combine(dir, "saved.txt")));
 
                 Ex.TypeInput(console, "help");
                 Assert.Equal("help", typed);
+
+                console.Clear();
+                console.WriteLine(".omni..olog.a.txt.omni..olog.locked");
+                console.WriteLineLiteral(".omni..olog.locked&lit");
+                console.WriteLine(TORMERENConsole.LineType.Error, "", ".omni..olog.b.txt.omni.later");
+                Ex.WaitFor(() => console.ConsoleText.Contains("later"));
+                Assert.Contains(".olog.locked" + Environment.NewLine + ".omni..olog.locked&lit", console.ConsoleText);
+                typeof(TORMERENConsole).GetMethod("tbInput_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(console, new object[] { null, new KeyEventArgs(Keys.PageUp) });
+                console.ConsoleTextBox.Select(console.ConsoleTextBox.Text.IndexOf("later"), 1);
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), console.ConsoleTextBox.SelectionColor.ToArgb());
             }
+            Assert.Equal("later" + Environment.NewLine, File.ReadAllText(Path.Combine(dir, "b.txt")));
         }
 
         [Fact]

@@ -64,13 +64,14 @@ namespace LorneTia
 
         /// <summary>
         /// The designer container also holds timerUpdate, which was created with it, so disposing
-        /// the container disposes the timer too.
+        /// the container disposes the timer too. An open local log is flushed and closed.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
             {
                 components.Dispose();
+                HandleCloseLog(null);
             }
             base.Dispose(disposing);
         }
@@ -108,13 +109,14 @@ namespace LorneTia
             // rtbOutput
             // 
             this.rtbOutput.Dock = DockStyle.Fill;
+            this.rtbOutput.KryptonContextMenu = this.contextMenuStrip1;
             this.rtbOutput.Location = new Point(0, 0);
             this.rtbOutput.Name = "rtbOutput";
             this.rtbOutput.ReadOnly = true;
             this.rtbOutput.ScrollBars = RichTextBoxScrollBars.ForcedBoth;
             this.rtbOutput.Size = new Size(637, 177);
             this.rtbOutput.TabIndex = 1;
-            this.rtbOutput.Text = " ";
+            this.rtbOutput.Text = "";
             // 
             // contextMenuStrip1
             // 
@@ -366,11 +368,11 @@ namespace LorneTia
                 localLine.m_message = message;
                 lock (m_inputQueue)
                 {
+                    m_inputQueue.Add(localLine);
                     if (m_localLog != null || CheckForLogFileCommand(message))
                     {
                         HandleLocalLogMessage(message);
                     }
-                    m_inputQueue.Add(localLine);
                 }
             }
             catch (Exception) { }
@@ -415,11 +417,11 @@ namespace LorneTia
                 localLine.m_message = message;
                 lock (m_inputQueue)
                 {
+                    m_inputQueue.Add(localLine);
                     if (CheckForLogFileCommand(message))
                     {
                         HandleLocalLogMessage(message);
                     }
-                    m_inputQueue.Add(localLine);
                 }
             }
             catch (Exception) { }
@@ -434,13 +436,14 @@ namespace LorneTia
                 {
                     // firstIndex is the number of oldest lines to drop so that
                     // LowerMaxLinesThreshold remain; for example, 1001 lines with a threshold of
-                    // 900 gives 101. The summed text length of those lines is cut from the front of
-                    // the box, clamped to the box's length.
+                    // 900 gives 101. The summed text length of the shown ones among those lines is
+                    // cut from the front of the box, clamped to the box's length.
                     int firstIndex = Math.Max(0, m_lineData.Count - LowerMaxLinesThreshold);
-                    int lengthCount = m_lineData.Take(firstIndex).Aggregate(0, (s, t) => s + t.GetLine().Length);
+                    int lengthCount = m_lineData.Take(firstIndex).Where(t => IsLineTypeEnabled(t.m_type)).Aggregate(0, (s, t) => s + t.GetLine().Length);
 
                     string localRTBText = rtbOutput.Text;
-                    rtbOutput.Text = localRTBText.Substring(Math.Max(0, Math.Min(localRTBText.Length, lengthCount)));
+                    rtbOutput.Select(0, Math.Max(0, Math.Min(localRTBText.Length, lengthCount)));
+                    rtbOutput.SelectedText = "";
 
                     // The lines leave the list only after their lengths have been measured and the
                     // box text has been cut.
@@ -488,9 +491,7 @@ namespace LorneTia
                     {
                         if (IsLineTypeEnabled(currentLine.m_type))
                         {
-                            rtbOutput.SelectionColor = currentLine.GetLineColor();
-
-                            AppendText(currentLine.GetLine());
+                            AppendText(currentLine.GetLine(), currentLine.GetLineColor());
                         }
                     }
                 }
@@ -569,7 +570,7 @@ namespace LorneTia
                         // text, one per line.
                         foreach (string s in m_LoggingHistory)
                         {
-                            this.ConsoleTextBox.Text += s + "\n";
+                            this.ConsoleTextBox.AppendText(s + "\n");
                         }
                         break;
                     }
@@ -596,9 +597,9 @@ namespace LorneTia
                 {
                     if (fs != null)
                     {
-                        BinaryWriter bw = new BinaryWriter(fs);
-                        bw.Write(this.rtbOutput.Text);
-                        fs.Close();
+                        StreamWriter sw = new StreamWriter(fs);
+                        sw.Write(this.rtbOutput.Text);
+                        sw.Close();
                     }
                 }
             }
@@ -649,7 +650,7 @@ namespace LorneTia
             if (CommonUtils.DesignMode)
                 return;
 
-            ToolStripMenuItem menuItem = sender as ToolStripMenuItem;
+            KryptonContextMenuItem menuItem = sender as KryptonContextMenuItem;
             if (menuItem == null)
                 return;
             menuItem.Checked = !menuItem.Checked;
@@ -662,7 +663,7 @@ namespace LorneTia
             if (CommonUtils.DesignMode)
                 return;
 
-            ToolStripMenuItem menuItem = sender as ToolStripMenuItem;
+            KryptonContextMenuItem menuItem = sender as KryptonContextMenuItem;
             if (menuItem == null)
                 return;
             menuItem.Checked = !menuItem.Checked;
@@ -675,7 +676,7 @@ namespace LorneTia
             if (CommonUtils.DesignMode)
                 return;
 
-            ToolStripMenuItem menuItem = sender as ToolStripMenuItem;
+            KryptonContextMenuItem menuItem = sender as KryptonContextMenuItem;
             if (menuItem == null)
                 return;
             menuItem.Checked = !menuItem.Checked;
@@ -720,7 +721,7 @@ namespace LorneTia
             if (CommonUtils.DesignMode)
                 return;
 
-            ToolStripMenuItem menuItem = sender as ToolStripMenuItem;
+            KryptonContextMenuItem menuItem = sender as KryptonContextMenuItem;
             if (menuItem == null)
                 return;
             menuItem.Checked = !menuItem.Checked;
@@ -758,8 +759,7 @@ namespace LorneTia
 
                             if (IsLineTypeEnabled(currentLine.m_type))
                             {
-                                rtbOutput.SelectionColor = currentLine.GetLineColor();
-                                AppendText(currentLine.GetLine());
+                                AppendText(currentLine.GetLine(), currentLine.GetLineColor());
                             }
                         }
 
@@ -785,7 +785,7 @@ namespace LorneTia
         /// is kept. In that case focus moves to the input box and returns only if the output box
         /// had it.
         /// </summary>
-        private void AppendText(string text)
+        private void AppendText(string text, Color color)
         {
             bool wasFocused = rtbOutput.Focused;
             int current = rtbOutput.SelectionStart;
@@ -812,7 +812,9 @@ namespace LorneTia
                 SendMessage(rtbOutput.Handle, EM_HIDESELECTION, 1, 0);
             }
 
-            //write text to the end of the rich text box
+            //write text to the end of the rich text box in the line's colour
+            rtbOutput.Select(rtbOutput.TextLength, 0);
+            rtbOutput.SelectionColor = color;
             rtbOutput.AppendText(text);
 
             if (bRedraw)
@@ -963,6 +965,7 @@ namespace LorneTia
             {
                 m_localLog.Flush();
                 m_localLog.Close();
+                m_localLog = null;
             }
 
             m_localLog = new StreamWriter(fullPath, true);
