@@ -82,20 +82,18 @@ namespace Tests
             Directory.CreateDirectory(Path.Combine(dir, "locked"));
             using (var console = new TORMERENConsole())
             {
+                Func<int, int> colourAt = index => { console.ConsoleTextBox.Select(index, 1); return console.ConsoleTextBox.SelectionColor.ToArgb(); };
                 string typed = null;
                 console.OnConsoleInput += (s, e) => typed = e.Input;
                 console.BaseLocalLogPath = dir;
                 console.Show();
                 console.WriteLine(TORMERENConsole.LineType.Error, (object)null, "bad");
                 Ex.WaitFor(() => console.ConsoleText.Contains("bad"));
-                console.ConsoleTextBox.Select(0, 1);
-                Assert.Equal(System.Drawing.Color.Red.ToArgb(), console.ConsoleTextBox.SelectionColor.ToArgb());
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), colourAt(0));
                 console.WriteLine(TORMERENConsole.LineType.External, (object)null, "ok");
                 Ex.WaitFor(() => console.ConsoleText.Contains("ok"));
-                console.ConsoleTextBox.Select(0, 1);
-                Assert.Equal(System.Drawing.Color.Red.ToArgb(), console.ConsoleTextBox.SelectionColor.ToArgb());
-                console.ConsoleTextBox.Select(console.ConsoleTextBox.Text.IndexOf("ok"), 1);
-                Assert.Equal(System.Drawing.Color.DarkGreen.ToArgb(), console.ConsoleTextBox.SelectionColor.ToArgb());
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), colourAt(0));
+                Assert.Equal(System.Drawing.Color.DarkGreen.ToArgb(), colourAt(console.ConsoleTextBox.Text.IndexOf("ok")));
 
                 var menu = ((KryptonContextMenuItems)console.ConsoleTextBox.KryptonContextMenu.Items[0]).Items.OfType<KryptonContextMenuItem>().ToArray();
                 console.WriteLine(TORMERENConsole.LineType.Warning, (object)null, "w");
@@ -118,8 +116,7 @@ namespace Tests
                 console.WriteLine(TORMERENConsole.LineType.Error, "", "line 4");
                 Ex.WaitFor(() => console.ConsoleText.Contains("line 4"));
                 Assert.Equal("line 3" + Environment.NewLine + "line 4" + Environment.NewLine, console.ConsoleText);
-                console.ConsoleTextBox.Select(7, 1);
-                Assert.Equal(System.Drawing.Color.Red.ToArgb(), console.ConsoleTextBox.SelectionColor.ToArgb());
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), colourAt(7));
                 console.WriteLine(TORMERENConsole.LineType.Warning, (object)null, "hidden");
                 console.WriteLine("line 5");
                 console.WriteLine("line 6");
@@ -138,8 +135,7 @@ namespace Tests
                 Ex.WaitFor(() => console.ConsoleText.Contains("later"));
                 Assert.Contains(".olog.locked" + Environment.NewLine + ".omni..olog.locked&lit", console.ConsoleText);
                 typeof(TORMERENConsole).GetMethod("tbInput_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(console, new object[] { null, new KeyEventArgs(Keys.PageUp) });
-                console.ConsoleTextBox.Select(console.ConsoleTextBox.Text.IndexOf("later"), 1);
-                Assert.Equal(System.Drawing.Color.Red.ToArgb(), console.ConsoleTextBox.SelectionColor.ToArgb());
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), colourAt(console.ConsoleTextBox.Text.IndexOf("later")));
             }
             Assert.Equal("later" + Environment.NewLine, File.ReadAllText(Path.Combine(dir, "b.txt")));
         }

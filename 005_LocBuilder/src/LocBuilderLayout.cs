@@ -30,8 +30,9 @@ namespace LocBuilder
 			// whenever the form is maximized or minimized.
 			LocBuilderLayout settings = new LocBuilderLayout();
 			// A maximized or minimized form keeps its normal size in RestoreBounds.
-			settings.Width = form.WindowState == FormWindowState.Normal ? form.Width : form.RestoreBounds.Width;
-			settings.Height = form.WindowState == FormWindowState.Normal ? form.Height : form.RestoreBounds.Height;
+			System.Drawing.Rectangle bounds = form.WindowState == FormWindowState.Normal ? form.Bounds : form.RestoreBounds;
+			settings.Width = bounds.Width;
+			settings.Height = bounds.Height;
 			settings.Maximized = form.WindowState == FormWindowState.Maximized;
 			// Only restore positions for non-maximized forms. Otherwise, we risk moving it to an unavailable screen.
 			if (form.WindowState == FormWindowState.Normal)

@@ -748,8 +748,9 @@ namespace LocBuilder
         private void EditProjectSettings()
         {
             // The three project values are copied only when the dialog returns OK, and written to
-            // disk at once, so a cancelled Preferences dialog re-reads them. An active run is stopped and started again
-            // after the change; the ribbon is refreshed whatever the dialog result.
+            // disk at once, so a cancelled Preferences dialog re-reads them. An active run is
+            // stopped and started again after the change; the ribbon is refreshed whatever the
+            // dialog result.
             using (ProjectSettingsDialog psDialog = new ProjectSettingsDialog())
             {
                 if (psDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)

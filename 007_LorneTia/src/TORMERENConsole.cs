@@ -441,8 +441,7 @@ namespace LorneTia
                     int firstIndex = Math.Max(0, m_lineData.Count - LowerMaxLinesThreshold);
                     int lengthCount = m_lineData.Take(firstIndex).Where(t => IsLineTypeEnabled(t.m_type)).Aggregate(0, (s, t) => s + t.GetLine().Length);
 
-                    string localRTBText = rtbOutput.Text;
-                    rtbOutput.Select(0, Math.Max(0, Math.Min(localRTBText.Length, lengthCount)));
+                    rtbOutput.Select(0, Math.Max(0, Math.Min(rtbOutput.TextLength, lengthCount)));
                     rtbOutput.SelectedText = "";
 
                     // The lines leave the list only after their lengths have been measured and the
