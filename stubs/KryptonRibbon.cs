@@ -1,6 +1,6 @@
 /*
  * Stand-in for the Krypton ribbon (namespace ComponentFactory.Krypton.Ribbon), written from its
- * callers in 005_LocBuilder. The ribbon is a plain Windows Forms strip docked at the top of its
+ * callers in LocBuilder. The ribbon is a plain Windows Forms strip docked at the top of its
  * form: once EndInit runs, the application menu items, every group button of every tab and the
  * button specs appear as ordinary buttons that raise the item's Click. A drop-down group button
  * opens its Krypton context menu's items as a plain menu instead.
