@@ -83,13 +83,13 @@ namespace LocBuilder
 				form.SuspendLayout();
 				// Width and Height are set before the window state, so a form restored from
 				// maximized returns to the saved size.
-				form.Width = (int)settings.Width;
-				form.Height = (int)settings.Height;
+				form.Width = settings.Width;
+				form.Height = settings.Height;
 				// Only restore positions for non-maximized forms. Otherwise, we risk moving it to an unavailable screen.
 				if (!settings.Maximized)
 				{
-					form.Left = (int)settings.Left;
-					form.Top = (int)settings.Top;
+					form.Left = settings.Left;
+					form.Top = settings.Top;
 				}
 				form.KryptonManager.GlobalPaletteMode = settings.PaletteMode;
 
