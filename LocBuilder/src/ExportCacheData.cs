@@ -75,8 +75,7 @@ namespace LocBuilder
 			// StreamReader throws if the file does not exist.
 			using (StreamReader sr = new StreamReader(filename))
 			{
-				ExportCacheData exportCacheData = serializer.Deserialize(sr) as ExportCacheData;
-				return exportCacheData;
+				return serializer.Deserialize(sr) as ExportCacheData;
 			}
 		}
 		public static void Save(ExportCacheData data, string filename)
