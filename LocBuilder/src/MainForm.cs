@@ -37,7 +37,7 @@ namespace LocBuilder
         private ComponentFactory.Krypton.Toolkit.ButtonSpecAny btnspAbout;
         private ComponentFactory.Krypton.Toolkit.KryptonContextMenuItem appButtonMenuItemExit;
         private ComponentFactory.Krypton.Ribbon.KryptonRibbonTab krtHome;
-        private ComponentFactory.Krypton.Ribbon.KryptonRibbonGroup kryptonRibbonGroupClipboard;
+        private ComponentFactory.Krypton.Ribbon.KryptonRibbonGroup kryptonRibbonGroupBuild;
         private ComponentFactory.Krypton.Ribbon.KryptonRibbonGroupTriple kryptonRibbonGroupTriple2;
         private ComponentFactory.Krypton.Ribbon.KryptonRibbonGroupButton krgbtnRun;
         private ComponentFactory.Krypton.Ribbon.KryptonRibbonTab krtTools;
@@ -99,7 +99,7 @@ namespace LocBuilder
             this.btnspAbout = new ComponentFactory.Krypton.Toolkit.ButtonSpecAny();
             this.appButtonMenuItemExit = new ComponentFactory.Krypton.Toolkit.KryptonContextMenuItem();
             this.krtHome = new ComponentFactory.Krypton.Ribbon.KryptonRibbonTab();
-            this.kryptonRibbonGroupClipboard = new ComponentFactory.Krypton.Ribbon.KryptonRibbonGroup();
+            this.kryptonRibbonGroupBuild = new ComponentFactory.Krypton.Ribbon.KryptonRibbonGroup();
             this.kryptonRibbonGroupTriple2 = new ComponentFactory.Krypton.Ribbon.KryptonRibbonGroupTriple();
             this.krgbtnRun = new ComponentFactory.Krypton.Ribbon.KryptonRibbonGroupButton();
             this.krgbtnRebuildAll = new ComponentFactory.Krypton.Ribbon.KryptonRibbonGroupButton();
@@ -166,17 +166,17 @@ namespace LocBuilder
             // krtHome
             // 
             this.krtHome.Groups.AddRange(new ComponentFactory.Krypton.Ribbon.KryptonRibbonGroup[] {
-            this.kryptonRibbonGroupClipboard,
+            this.kryptonRibbonGroupBuild,
             this.kryptonRibbonGroup1});
             this.krtHome.KeyTip = "H";
             this.krtHome.Text = "Home";
             // 
-            // kryptonRibbonGroupClipboard
+            // kryptonRibbonGroupBuild
             // 
-            this.kryptonRibbonGroupClipboard.DialogBoxLauncher = false;
-            this.kryptonRibbonGroupClipboard.Items.AddRange(new ComponentFactory.Krypton.Ribbon.KryptonRibbonGroupContainer[] {
+            this.kryptonRibbonGroupBuild.DialogBoxLauncher = false;
+            this.kryptonRibbonGroupBuild.Items.AddRange(new ComponentFactory.Krypton.Ribbon.KryptonRibbonGroupContainer[] {
             this.kryptonRibbonGroupTriple2});
-            this.kryptonRibbonGroupClipboard.TextLine1 = "Build";
+            this.kryptonRibbonGroupBuild.TextLine1 = "Build";
             // 
             // kryptonRibbonGroupTriple2
             // 
