@@ -69,8 +69,7 @@ namespace EvriNor.GlobalVariables
 
             using (StreamReader reader = new StreamReader(filename))
             {
-                GlobalVariablesData data = serializer.Deserialize(reader) as GlobalVariablesData;
-                return data;
+                return serializer.Deserialize(reader) as GlobalVariablesData;
             }
         }
 
@@ -115,8 +114,7 @@ namespace EvriNor.GlobalVariables
         {
             // Only variables filed directly in the folder are returned, not those in subfolders.
             // Passing Guid.Empty returns the variables whose FolderGuid was never set.
-            List<GlobalVariable> globalVariables = GlobalVariables.FindAll(s => folderGuid == s.FolderGuid );
-            return globalVariables;
+            return GlobalVariables.FindAll(s => folderGuid == s.FolderGuid );
         }
 
         public void Sort()

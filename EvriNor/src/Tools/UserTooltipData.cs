@@ -157,8 +157,7 @@ namespace EvriNor.Tools
 
             using (StreamReader reader = new StreamReader(filename))
             {
-                UserTooltipData data = serializer.Deserialize(reader) as UserTooltipData;
-                return data;
+                return serializer.Deserialize(reader) as UserTooltipData;
             }
         }
 
