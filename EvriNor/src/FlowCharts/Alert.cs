@@ -20,7 +20,7 @@ namespace EvriNor.FlowCharts
         #region ICloneable Members
         public object Clone()
         {
-            return this.MemberwiseClone() as Alert;
+            return this.MemberwiseClone();
         }
         #endregion
         

@@ -74,7 +74,7 @@ namespace EvriNor.FlowCharts
         {
             // The copy keeps the same ClassExtender object as the source, because MemberwiseClone
             // copies the reference.
-            return this.MemberwiseClone() as FlowChartLink;
+            return this.MemberwiseClone();
         }
         #endregion
 

@@ -192,7 +192,7 @@ namespace EvriNor.GlobalVariables
 
             foreach (GlobalVariable global in globals)
             {
-                if ((Object)global != (Object)globalVariable)
+                if (global != globalVariable)
                 {
                     return false;                    
                 }
