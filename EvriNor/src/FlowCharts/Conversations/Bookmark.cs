@@ -21,8 +21,8 @@ namespace EvriNor.FlowCharts.Conversations
             Name       = string.Empty;
             // -1 in either ID means no node is set; a new bookmark is also Unassigned and has an
             // empty name.
-            NodeID     = -1;
-            GhostNodeParentID  = -1; // Not used in nodes that aren't ghost nodes
+            NodeID     = FlowChartNode.INVALID_NODE_ID;
+            GhostNodeParentID  = FlowChartNode.INVALID_NODE_ID; // Not used in nodes that aren't ghost nodes
 
         }
         #endregion
