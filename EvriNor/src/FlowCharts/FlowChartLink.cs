@@ -94,15 +94,15 @@ namespace EvriNor.FlowCharts
 
         public override bool Equals(object obj)
         {
-            FlowChartLink curCloneLink = obj as FlowChartLink;
+            FlowChartLink otherLink = obj as FlowChartLink;
 
-            if (curCloneLink == null)
+            if (otherLink == null)
             {
                 return false;
             }
 
             // The ClassExtender is not part of the comparison.
-            if (ToNodeID == curCloneLink.ToNodeID && FromNodeID == curCloneLink.FromNodeID && PointsToGhost == curCloneLink.PointsToGhost)
+            if (ToNodeID == otherLink.ToNodeID && FromNodeID == otherLink.FromNodeID && PointsToGhost == otherLink.PointsToGhost)
             {
                 return true;
             }
