@@ -432,7 +432,7 @@ namespace LorneTia
         /// the row is centred on its final contents. The answer is copied from m_result inside the
         /// using block, before the form is disposed.
         /// </summary>
-        public static new System.Windows.Forms.DialogResult Show(string message,
+        public static System.Windows.Forms.DialogResult Show(string message,
             string caption,
             System.Windows.Forms.MessageBoxButtons buttons,
             string[] buttonText,
@@ -523,7 +523,7 @@ namespace LorneTia
         /// a using block because it must stay open after this call. A modeless WinForms form is
         /// disposed when it is closed.
         /// </summary>
-        public static new void ShowModeless(string message,
+        public static void ShowModeless(string message,
                                             string caption,                                            
                                             TORMERENMessageBoxIcon icon)
         {
@@ -561,27 +561,27 @@ namespace LorneTia
         /// Convenience overloads: each fills the missing arguments with an empty caption, the OK
         /// set, null captions or no icon, and forwards to the full MessageBoxButtons overload.
         /// </summary>
-        public static new System.Windows.Forms.DialogResult Show(string message)
+        public static System.Windows.Forms.DialogResult Show(string message)
         {
             return TORMERENMessageBox.Show(message, "", System.Windows.Forms.MessageBoxButtons.OK, null, TORMERENMessageBoxIcon.None);
         }
         
-        public static new System.Windows.Forms.DialogResult Show(string message, string caption)
+        public static System.Windows.Forms.DialogResult Show(string message, string caption)
         {
             return TORMERENMessageBox.Show(message, caption, System.Windows.Forms.MessageBoxButtons.OK, null, TORMERENMessageBoxIcon.None); 
         }
 
-        public static new System.Windows.Forms.DialogResult Show(string message, string caption, System.Windows.Forms.MessageBoxButtons buttons)
+        public static System.Windows.Forms.DialogResult Show(string message, string caption, System.Windows.Forms.MessageBoxButtons buttons)
         {
             return TORMERENMessageBox.Show(message, caption, buttons, null, TORMERENMessageBoxIcon.None); 
         }
 
-        public static new System.Windows.Forms.DialogResult Show(string message, string caption, System.Windows.Forms.MessageBoxButtons buttons, string[] buttonText)
+        public static System.Windows.Forms.DialogResult Show(string message, string caption, System.Windows.Forms.MessageBoxButtons buttons, string[] buttonText)
         {
             return TORMERENMessageBox.Show(message, caption, buttons, buttonText, TORMERENMessageBoxIcon.None); 
         }
 
-        public static new System.Windows.Forms.DialogResult Show(string message, string caption, System.Windows.Forms.MessageBoxButtons buttons, TORMERENMessageBoxIcon icon)
+        public static System.Windows.Forms.DialogResult Show(string message, string caption, System.Windows.Forms.MessageBoxButtons buttons, TORMERENMessageBoxIcon icon)
         {
             return TORMERENMessageBox.Show(message, caption, buttons, null, icon); 
         }      
@@ -850,17 +850,17 @@ namespace LorneTia
         /// <summary>
         /// Shorthand overloads that forward with null captions or no icon.
         /// </summary>
-        public static new DialogResultYesToAll Show(string message, string caption, MessageBoxYesToAllButtons buttons)
+        public static DialogResultYesToAll Show(string message, string caption, MessageBoxYesToAllButtons buttons)
         {
             return TORMERENMessageBox.Show(message, caption, buttons, null, TORMERENMessageBoxIcon.None);
         }
 
-        public static new DialogResultYesToAll Show(string message, string caption, MessageBoxYesToAllButtons buttons, string[] buttonText)
+        public static DialogResultYesToAll Show(string message, string caption, MessageBoxYesToAllButtons buttons, string[] buttonText)
         {
             return TORMERENMessageBox.Show(message, caption, buttons, buttonText, TORMERENMessageBoxIcon.None);
         }
 
-        public static new DialogResultYesToAll Show(string message, string caption, MessageBoxYesToAllButtons buttons, TORMERENMessageBoxIcon icon)
+        public static DialogResultYesToAll Show(string message, string caption, MessageBoxYesToAllButtons buttons, TORMERENMessageBoxIcon icon)
         {
             return TORMERENMessageBox.Show(message, caption, buttons, null, icon);
         }
