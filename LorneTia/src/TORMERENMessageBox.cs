@@ -547,8 +547,7 @@ namespace LorneTia
             tormerenMessageBox.InitializeButtons(MessageBoxButtons.OK);
 
             // Passes an explicit OK caption, the same text the designer already gives the button.
-            string[] strings = { "OK" };
-            tormerenMessageBox.SetButtonText(MessageBoxButtons.OK, strings);
+            tormerenMessageBox.SetButtonText(MessageBoxButtons.OK, new string[] { "OK" });
 
             tormerenMessageBox.UpdateSize();
 
