@@ -751,7 +751,7 @@ namespace LorneTia
                     {
                         // With auto-scroll off, the box is invalidated once after the whole batch
                         // rather than per line.
-                        bool bDoNotInvalidate = !m_scrollToNewText;
+                        bool bInvalidateAfterBatch = !m_scrollToNewText;
                         foreach (LineData currentLine in m_inputQueue)
                         {
                             m_lineData.Add(currentLine);
@@ -762,7 +762,7 @@ namespace LorneTia
                             }
                         }
 
-                        if(bDoNotInvalidate)
+                        if(bInvalidateAfterBatch)
                             rtbOutput.Invalidate();
                         TrimToMaxLines();
                     }
