@@ -130,10 +130,6 @@ namespace LorneTia
         /// <returns>Property enumerator that the sub values found are in.</returns>
         public static PropertyEnumerator GetPropertyEnumeratorByHierarchicalPath(this PropertyGrid cGrid, string path)
         {
-            // Build the initial enumerator
-            PropertyEnumerator cStart = cGrid.FirstProperty.GetDeepEnumerator();
-            PropertyEnumerator cIterator = cStart.Clone() as PropertyEnumerator;
-
             // Split on the '.'
             string[] pathTokens = path.Split('.');
 
