@@ -29,8 +29,7 @@ namespace LorneTia
 			// Escape first makes every other regex metacharacter literal, then the escaped \* and
 			// \? become .* and . so "a*.txt" turns into ^a.*\.txt$. Singleline lets the wildcards
 			// match newlines too.
-			Regex regex = new Regex( "^" + Regex.Escape( sWildcard ).Replace( @"\*", ".*" ).Replace( @"\?", "." ) + "$", RegexOptions.IgnoreCase | RegexOptions.Singleline );
-			return regex;
+			return new Regex( "^" + Regex.Escape( sWildcard ).Replace( @"\*", ".*" ).Replace( @"\?", "." ) + "$", RegexOptions.IgnoreCase | RegexOptions.Singleline );
 		}
 
 		/// <summary>
