@@ -116,12 +116,12 @@ namespace GoldTrader
         /// <summary>
         /// Files without 填充方式 load with 3.
         /// </summary>
-        private int _fileType = 3;
+        private int _fillType = 3;
         [System.Xml.Serialization.XmlAttribute(AttributeName = "填充方式")]
         public int FillType
         {
-            get { return _fileType; }
-            set { this._fileType = value; }
+            get { return _fillType; }
+            set { this._fillType = value; }
         }
 
         private string _purpose = null;
