@@ -16,7 +16,6 @@ namespace GoldTrader
                 byte[] byKey = System.Text.Encoding.ASCII.GetBytes(KEY_64);
                 byte[] byIV = System.Text.Encoding.ASCII.GetBytes(IV_64);
                 DESCryptoServiceProvider cryptoProvider = new DESCryptoServiceProvider();
-                int i = cryptoProvider.KeySize;
                 System.IO.MemoryStream ms = new System.IO.MemoryStream();
                 CryptoStream cst = new CryptoStream(ms, cryptoProvider.CreateEncryptor(byKey, byIV), CryptoStreamMode.Write);
 
