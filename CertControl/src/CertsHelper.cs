@@ -153,12 +153,12 @@ namespace CertControl
                     return false;
                 }
                 //到此步骤代表从UKEY以及本地证书文件获取正确的证书文件,以下代码获取本地UKEY对应的证书文件
-                CAPICOM.IStore Store = new CAPICOM.Store() as CAPICOM.IStore;
+                CAPICOM.IStore Store = new CAPICOM.Store();
                 // The store is opened in the current user's "My" store, so only certificates
                 // visible to the logged-in user can match the common name read from the key or
                 // file.
                 Store.Open(CAPICOM.CAPICOM_STORE_LOCATION.CAPICOM_CURRENT_USER_STORE, "My", CAPICOM.CAPICOM_STORE_OPEN_MODE.CAPICOM_STORE_OPEN_MAXIMUM_ALLOWED);
-                CAPICOM.Certificates Certs = (CAPICOM.Certificates)Store.Certificates; //获取证书
+                CAPICOM.Certificates Certs = Store.Certificates; //获取证书
                 foreach (CAPICOM.Certificate Cert in Certs)
                 {
                     string _subString = Cert.GetInfo(CAPICOM.CAPICOM_CERT_INFO_TYPE.CAPICOM_CERT_INFO_SUBJECT_SIMPLE_NAME);
