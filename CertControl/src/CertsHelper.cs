@@ -55,16 +55,16 @@ namespace CertControl
                     return false;
                 }
             }
-            CERTKITAXLib.BlockHouseClass x = new BlockHouseClass();
+            CERTKITAXLib.BlockHouseClass certKit = new BlockHouseClass();
             // An empty or null common name lets the user pick a certificate; otherwise the context
             // is bound to the certificate with that name.
             if (cn == null || cn.Length == 0)
-                x.CFCA_SelectUserCerts(true);
+                certKit.CFCA_SelectUserCerts(true);
             else
-                x.CFCA_InitCertAppContext(true, cn);
+                certKit.CFCA_InitCertAppContext(true, cn);
             try
             {
-                oSignData = x.CFCA_SignData(srcData);
+                oSignData = certKit.CFCA_SignData(srcData);
                 return true;
             }
             catch (Exception ex)
@@ -98,13 +98,13 @@ namespace CertControl
                     }
                 }
 
-                CERTKITAXLib.BlockHouseClass x = new BlockHouseClass();
+                CERTKITAXLib.BlockHouseClass certKit = new BlockHouseClass();
                 // The file path and password parameters are never used; the common name always
                 // comes from the certificate the user selects.
-                x.CFCA_SelectUserCerts(true);
+                certKit.CFCA_SelectUserCerts(true);
                 try
                 {
-                    oCn = x.CFCA_GetCertCN(true);
+                    oCn = certKit.CFCA_GetCertCN(true);
                     return true;
                 }
                 catch (Exception ex)
@@ -142,9 +142,9 @@ namespace CertControl
                     }
                 }
 
-                CERTKITAXLib.BlockHouseClass x = new BlockHouseClass();
-                x.CFCA_SelectUserCerts(true);
-                string _cn = x.CFCA_GetCertCN(true);
+                CERTKITAXLib.BlockHouseClass certKit = new BlockHouseClass();
+                certKit.CFCA_SelectUserCerts(true);
+                string _cn = certKit.CFCA_GetCertCN(true);
                 bool _bGetIt = false;
                 // An empty or null common name returns false with errMsg left empty, unlike the
                 // other failure paths.
