@@ -43,7 +43,7 @@ namespace Crownwood.DotNetMagic.Common
 		/// One shared Font instance, created once and never disposed here. Callers should not
 		/// dispose it.
 		/// </summary>
-		public static Font TabPageTitleFont = new Font("Segoe UI", (float)9);
+		public static Font TabPageTitleFont = new Font("Segoe UI", 9F);
 
 		public static Color TabWindowTitleBack = Color.FromArgb(82, 82, 82);
 		public static Color TabWindowBorderLight = Color.FromArgb(105, 105, 105);

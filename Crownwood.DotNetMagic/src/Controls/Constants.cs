@@ -15,7 +15,7 @@ namespace Crownwood.DotNetMagic.Controls
 		/// Built from the menu font's family at a fixed 8 points, so only the family follows system
 		/// settings.
 		/// </summary>
-		public static Font MenuFontSmall = new Font(SystemInformation.MenuFont.FontFamily, (float)8.0, FontStyle.Regular);		
+		public static Font MenuFontSmall = new Font(SystemInformation.MenuFont.FontFamily, 8F, FontStyle.Regular);		
 		public static Font MenuFontStandard = System.Windows.Forms.SystemInformation.MenuFont;
 	}
 
