@@ -55,16 +55,16 @@ namespace CertControl
                     return false;
                 }
             }
-            CERTKITAXLib.BlockHouseClass x = new BlockHouseClass();
+            CERTKITAXLib.BlockHouseClass certKit = new BlockHouseClass();
             // An empty or null common name lets the user pick a certificate; otherwise the context
             // is bound to the certificate with that name.
             if (cn == null || cn.Length == 0)
-                x.CFCA_SelectUserCerts(true);
+                certKit.CFCA_SelectUserCerts(true);
             else
-                x.CFCA_InitCertAppContext(true, cn);
+                certKit.CFCA_InitCertAppContext(true, cn);
             try
             {
-                oSignData = x.CFCA_SignData(srcData);
+                oSignData = certKit.CFCA_SignData(srcData);
                 return true;
             }
             catch (Exception ex)
@@ -98,13 +98,13 @@ namespace CertControl
                     }
                 }
 
-                CERTKITAXLib.BlockHouseClass x = new BlockHouseClass();
+                CERTKITAXLib.BlockHouseClass certKit = new BlockHouseClass();
                 // The file path and password parameters are never used; the common name always
                 // comes from the certificate the user selects.
-                x.CFCA_SelectUserCerts(true);
+                certKit.CFCA_SelectUserCerts(true);
                 try
                 {
-                    oCn = x.CFCA_GetCertCN(true);
+                    oCn = certKit.CFCA_GetCertCN(true);
                     return true;
                 }
                 catch (Exception ex)
@@ -142,9 +142,9 @@ namespace CertControl
                     }
                 }
 
-                CERTKITAXLib.BlockHouseClass x = new BlockHouseClass();
-                x.CFCA_SelectUserCerts(true);
-                string _cn = x.CFCA_GetCertCN(true);
+                CERTKITAXLib.BlockHouseClass certKit = new BlockHouseClass();
+                certKit.CFCA_SelectUserCerts(true);
+                string _cn = certKit.CFCA_GetCertCN(true);
                 bool _bGetIt = false;
                 // An empty or null common name returns false with errMsg left empty, unlike the
                 // other failure paths.
@@ -153,12 +153,12 @@ namespace CertControl
                     return false;
                 }
                 //到此步骤代表从UKEY以及本地证书文件获取正确的证书文件,以下代码获取本地UKEY对应的证书文件
-                CAPICOM.IStore Store = new CAPICOM.Store() as CAPICOM.IStore;
+                CAPICOM.IStore Store = new CAPICOM.Store();
                 // The store is opened in the current user's "My" store, so only certificates
                 // visible to the logged-in user can match the common name read from the key or
                 // file.
                 Store.Open(CAPICOM.CAPICOM_STORE_LOCATION.CAPICOM_CURRENT_USER_STORE, "My", CAPICOM.CAPICOM_STORE_OPEN_MODE.CAPICOM_STORE_OPEN_MAXIMUM_ALLOWED);
-                CAPICOM.Certificates Certs = (CAPICOM.Certificates)Store.Certificates; //获取证书
+                CAPICOM.Certificates Certs = Store.Certificates; //获取证书
                 foreach (CAPICOM.Certificate Cert in Certs)
                 {
                     string _subString = Cert.GetInfo(CAPICOM.CAPICOM_CERT_INFO_TYPE.CAPICOM_CERT_INFO_SUBJECT_SIMPLE_NAME);
