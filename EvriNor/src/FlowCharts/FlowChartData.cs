@@ -54,7 +54,7 @@ namespace EvriNor.FlowCharts
 
         /// <summary>
         /// Every bookmark slot is filled, so the array holds no nulls after construction. This
-        /// constructor does not create ClassExtender; subclasses do that through IntClassExtender.
+        /// constructor does not create ClassExtender; subclasses do that through InitClassExtender.
         /// </summary>
         public FlowChartData()
         {
@@ -68,7 +68,7 @@ namespace EvriNor.FlowCharts
             }
         }
 
-        protected void IntClassExtender()
+        protected void InitClassExtender()
         {
             ClassExtender = new ClassExtender();
             ClassExtender.SetSourceObject(this);

@@ -98,7 +98,7 @@ namespace EvriNor.FlowCharts.Conversations
             SceneLocation = "SCENE LOCATION";
             SceneTime = "SCENE TIME";
             
-            IntClassExtender();
+            InitClassExtender();
         }
 
         /// <summary>
